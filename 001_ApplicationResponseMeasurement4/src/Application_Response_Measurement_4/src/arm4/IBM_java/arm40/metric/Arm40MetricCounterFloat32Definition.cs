@@ -1,0 +1,18 @@
+namespace IBM.arm40.metric
+{
+	using System;
+	using IxvoVik.Arm40.Provisional.metric;
+	using IxvoVik.Arm40.Provisional.transaction;
+    using IBM.arm40.metric.helper;
+	
+	/// <version>  1.0
+	/// </version>
+	/// <seealso cref="">IxvoVik Myriad</seealso>
+	public class Arm40MetricCounterFloat32Definition:Arm40MetricDefinition, IArmMetricCounterFloat32Definition
+	{
+		
+		public Arm40MetricCounterFloat32Definition(IArmApplicationDefinition appDef, System.String name, System.String units, short usage, IArmID id):
+			base(appDef, name, units, Arm40MetricTypeCounterFloat32.FORMAT, usage, id)
+		{}
+	}
+}

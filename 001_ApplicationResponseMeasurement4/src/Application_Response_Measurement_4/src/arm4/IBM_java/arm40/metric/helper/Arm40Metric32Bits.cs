@@ -1,0 +1,44 @@
+namespace IBM.arm40.metric.helper
+{
+	using System;
+	using IxvoVik.Arm40.Provisional.metric;
+	
+	/// <version>  1.0
+	/// </version>
+	/// <seealso cref="">IxvoVik Myriad</seealso>
+	public class Arm40Metric32Bits:Arm40Metric
+	{
+		
+		public Arm40Metric32Bits(IArmMetricDefinition definition, sbyte subbufferFormat):base(definition, subbufferFormat)
+		{
+		}
+		
+		public override System.Object getInternalMetricValue()
+		{
+			return metricValue;
+		}
+		
+		public int get()
+		{
+			System.String method = "get";
+			ResetErrorCode();
+			if (IsSevereError())
+			{
+				ProcessSevereError(method);
+				return 0;
+			}
+			int xlocalValue = metricValue[0];
+			return xlocalValue;
+		}
+		public int set(int value)
+		{
+			System.String method = "set";
+			ResetErrorCode();
+			if (IsSevereError())
+				return ProcessSevereError(method);
+			metricValue[0] = value;
+			return (0);
+		}
+		internal int[] metricValue = new int[1];
+	}
+}

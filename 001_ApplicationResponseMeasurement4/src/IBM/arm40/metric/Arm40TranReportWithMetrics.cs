@@ -1,0 +1,169 @@
+using System;
+
+
+
+using IxvoVik.Arm40.Provisional.transaction;
+
+
+
+using IxvoVik.Arm40.Provisional.metric;
+
+
+
+using IxvoVik.Arm40.Provisional.tranreport;
+
+
+
+using IBM.arm40.tranreport;
+
+
+
+
+
+namespace IBM.arm40.metric
+
+{
+
+
+
+
+
+	public class Arm40TranReportWithMetrics : Arm40TranReport, IArmTranReportWithMetrics
+
+	{
+
+		public virtual IArmMetricGroup MetricGroup
+
+		{
+
+			get
+
+			{
+
+				String functionName = "getMetricGroup";
+
+				ResetErrorCode();
+
+				if (IsSevereError())
+
+				{
+
+					ProcessSevereError(functionName);
+
+					return null;
+
+				}
+
+				Arm40MetricGroup mg = this.metricGroup;
+
+				return mg;
+
+			}
+
+		}
+
+
+
+		public virtual IArmTransactionWithMetricsDefinition TransactionWithMetricsDefinition
+
+		{
+
+			get
+
+			{
+
+				String functionName = "getTransactionWithMetricsDefinition";
+
+				ResetErrorCode();
+
+				if (IsSevereError())
+
+				{
+
+					ProcessSevereError(functionName);
+
+					return null;
+
+				}
+
+				Arm40TransactionWithMetricsDefinition twmd = this.getDefinition() as Arm40TransactionWithMetricsDefinition;
+
+				return twmd;
+
+			}
+
+		}
+
+		internal Arm40MetricGroup metricGroup;
+
+
+
+		public Arm40TranReportWithMetrics(IArmApplication app, IArmTransactionWithMetricsDefinition definition, IArmMetricGroup group) : base(app, definition, false)
+
+		{
+
+
+
+			int errorCode;
+
+
+
+			/*
+
+			* Try and highlight the previous error.
+
+			*/
+
+			if (IsSevereError())
+
+			{
+
+				return;
+
+			}
+
+
+
+			if (group != null && ((Arm40MetricGroup) group).IsSevereError())
+
+			{
+
+
+
+				errorCode = Arm40ErrorCodes.ARM40_Arm40TranReportWithMetrics_ArmTransactionWithMetricsDefinition_is_invalid;
+
+				SetSevereError(errorCode);
+
+				SetErrorCode(errorCode);
+
+
+
+			}
+
+			else
+
+			{
+
+				this.metricGroup = (Arm40MetricGroup) group;
+
+				initSubbuffers();
+
+			}
+
+		}
+
+
+
+		protected internal override void initSubbuffers()
+
+		{
+
+			base.initSubbuffers();
+
+			this.reportTransactionSubbuffers[1] = metricGroup;
+
+		}
+
+	}
+
+}

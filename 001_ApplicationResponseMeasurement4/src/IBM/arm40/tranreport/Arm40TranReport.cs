@@ -1,0 +1,387 @@
+using System;
+
+using IxvoVik.Arm40.Provisional.transaction;
+
+
+
+using IxvoVik.Arm40.Provisional.tranreport;
+
+
+
+using IBM.arm40.transaction;
+
+
+
+
+
+namespace IBM.arm40.tranreport
+
+{
+
+
+
+
+
+	public class Arm40TranReport : Arm40Transaction, IArmTranReport
+
+	{
+
+
+
+
+
+		private Arm40Correlator currentCorrelator;
+
+		private Object[] generateCorrelatorSubbuffers;
+
+		protected internal Object[] reportTransactionSubbuffers;
+
+
+
+		private long responseTime;
+
+
+
+		public override IArmCorrelator getCorrelator()
+
+		{
+
+			String functionName = "getCorrelator";
+
+			ResetErrorCode();
+
+
+
+			if (IsSevereError())
+
+			{
+
+				ProcessSevereError(functionName);
+
+				return null;
+
+			}
+
+			return currentCorrelator;
+
+		}
+
+		public virtual long getResponseTime()
+
+		{
+
+
+
+			String functionName = "getResponseTime";
+
+			ResetErrorCode();
+
+			if (IsSevereError())
+
+			{
+
+				ProcessSevereError(functionName);
+
+				return 0;
+
+			}
+
+			long responseTime = this.responseTime;
+
+			return responseTime;
+
+		}
+
+		public Arm40TranReport(IArmApplication app, IArmTransactionDefinition definition, bool initSubbuffers) : base(app, definition, initSubbuffers)
+
+		{
+
+		}
+
+		public virtual IArmCorrelator generateCorrelator()
+
+		{
+
+			String functionName = "generateCorrelator";
+
+			ResetErrorCode();
+
+			if (IsSevereError())
+
+			{
+
+				ProcessSevereError(functionName);
+
+				return null;
+
+			}
+
+
+
+			int functionRC = 0;
+
+
+
+			byte[] parentCorrelatorBytes = null;
+
+
+
+			int offset = 0;
+
+			int flags = 0;
+
+
+
+			byte[] newCorr = new byte[ArmConstants.CORR_MAX_LENGTH];
+
+
+
+			if (parentCorrelator != null)
+
+			{
+
+				parentCorrelatorBytes = parentCorrelator.BytesInternal;
+
+			}
+
+			if (transactionTraceState)
+
+			{
+
+				flags = flags | 1;
+
+			}
+
+			functionRC = IBM.arm40.Arm40Common.nativeMethod.armGenerateCorrelator(application.InternalHandle, transactionDefinition.InternalID, parentCorrelatorBytes, offset, flags, generateCorrelatorSubbuffers, newCorr);
+
+
+
+			// Creating new local copy of Arm40Correlator
+
+			currentCorrelator = new Arm40Correlator(newCorr, 0);
+
+
+
+			return currentCorrelator;
+
+		}
+
+
+
+		public virtual int report(int status, long respTime)
+
+		{
+
+			return report(status, respTime, (long) ArmConstants.USE_CURRENT_TIME);
+
+		}
+
+		public virtual int report(int status, long respTime, String diagnosticDetail)
+
+		{
+
+			return report(status, respTime, (long) ArmConstants.USE_CURRENT_TIME, diagnosticDetail);
+
+		}
+
+		public virtual int report(int status, long respTime, long stopTime)
+
+		{
+
+
+
+			String functionName = "report";
+
+			ResetErrorCode();
+
+			int sfRC;
+
+			int flags = 0;
+
+
+
+			if (IsSevereError())
+
+			{
+
+				return ProcessSevereError(functionName);
+
+			}
+
+
+
+			sfRC = 0;
+
+			this.responseTime = respTime;
+
+			transactionStoppingStatus = status;
+
+
+
+			if (transactionTraceState)
+
+			{
+
+				flags = flags | 1;
+
+			}
+
+
+
+			byte[] parentCorrArray = null;
+
+			byte[] curentCorrArray = null;
+
+			int parentCorrOffset = 0;
+
+			int currentCorrOffset = 0;
+
+
+
+			if (parentCorrelator != null)
+
+				parentCorrArray = parentCorrelator.BytesInternal;
+
+
+
+			if (currentCorrelator != null)
+
+				curentCorrArray = currentCorrelator.BytesInternal;
+
+
+
+			sfRC = IBM.arm40.Arm40Common.nativeMethod.armReportTransaction(application.InternalHandle, transactionDefinition.InternalID, status, respTime, stopTime, parentCorrArray, parentCorrOffset, curentCorrArray, currentCorrOffset, flags, this.reportTransactionSubbuffers);
+
+
+
+			transactionReported();
+
+			return sfRC;
+
+
+
+		}
+
+		public virtual int report(int status, long respTime, long stopTime, String diagnosticDetail)
+
+		{
+
+			String functionName = "report";
+
+			ResetErrorCode();
+
+			if (IsSevereError())
+
+				return ProcessSevereError(functionName);
+
+
+
+			int sfRC = 0;
+
+			updateReportTransactionSubbufferDiagText(diagnosticDetail);
+
+			sfRC = report(status, respTime, stopTime);
+
+			resetReportTransactionSubbufferDiagText();
+
+
+
+			return sfRC;
+
+
+
+		}
+
+		public virtual int setParentCorrelator(IArmCorrelator parent)
+
+		{
+
+
+
+			String functionName = "setParentCorrelator";
+
+			ResetErrorCode();
+
+
+
+			if (IsSevereError())
+
+				return ProcessSevereError(functionName);
+
+			parentCorrelator = (Arm40Correlator) parent;
+
+			return 0;
+
+		}
+
+
+
+		public virtual void transactionReported()
+
+		{
+
+			parentCorrelator = null;
+
+			currentCorrelator = null;
+
+		}
+
+
+
+		protected internal override void initSubbuffers()
+
+		{
+
+			generateCorrelatorSubbuffers = new Object[2];
+
+			reportTransactionSubbuffers = new Object[4];
+
+
+
+			generateCorrelatorSubbuffers[0] = transactionContextValues;
+
+
+
+			reportTransactionSubbuffers[0] = transactionContextValuesNative;
+
+		}
+
+
+
+		protected internal override void updateUserSubbuffer()
+
+		{
+
+			generateCorrelatorSubbuffers[1] = armUser;
+
+			reportTransactionSubbuffers[2] = armUser;
+
+		}
+
+
+
+		protected internal void updateReportTransactionSubbufferDiagText(String diagText)
+
+		{
+
+			reportTransactionSubbuffers[3] = diagText;
+
+		}
+
+
+
+		protected internal void resetReportTransactionSubbufferDiagText()
+
+		{
+
+			reportTransactionSubbuffers[3] = null;
+
+		}
+
+
+
+
+
+	}
+
+}

@@ -1,0 +1,15 @@
+namespace IxvoVik.Arm40.Provisional.transaction
+{
+	///
+	// Here we define some constants that are necessary to load and intialize ArmTransactionFactory.
+	public struct IArmTransactionFactoryConstants
+	{
+		///
+		// Name of "ARM factory".
+		///
+		// It is a unique identifier of the factory - it will be used to look up for the
+		// factory.
+		///
+		public static readonly string propertyKey = "Arm40.ArmTransactionFactory";
+	}
+}

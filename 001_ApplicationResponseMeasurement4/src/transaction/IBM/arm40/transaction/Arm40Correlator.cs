@@ -1,0 +1,370 @@
+using System;
+using IxvoVik.Arm40.Provisional.transaction;
+namespace IBM.arm40.transaction
+{
+	
+	// Implements the IArmCorrelator interface.
+	
+	public class Arm40Correlator:Arm40Token, IArmCorrelator
+	{
+		internal static Arm40Correlator invalidCorrelator;
+		public virtual bool isAgentTrace()
+		{
+			System.String methodName = "isAgentTrace";
+			
+			bool[] tmpIsTraceable = new bool[]{false};
+			
+			ResetErrorCode();
+			
+			bool returnResult;
+			
+			bool conditionResult = (byteArray[3] & (System.Int32) (0x80)) == 0;
+			
+			if (conditionResult == false)
+			{
+				tmpIsTraceable[0] = true;
+			}
+			else
+			{
+				tmpIsTraceable[0] = false;
+			}
+			
+			returnResult = tmpIsTraceable[0];
+			
+			return returnResult;
+		}
+		
+		public virtual bool isApplicationTrace()
+		{
+			System.String methodName = "isApplicationTrace";
+			
+			bool[] tmpIsTraceable = new bool[]{false};
+			
+			ResetErrorCode();
+			
+			bool returnResult;
+			
+			bool conditionResult = (byteArray[3] & (System.Int32) (0x40)) == 0;
+			
+			if (conditionResult == false)
+			{
+				tmpIsTraceable[0] = true;
+			}
+			else
+			{
+				tmpIsTraceable[0] = false;
+			}
+			
+			returnResult = tmpIsTraceable[0];
+			
+			return returnResult;
+		}
+		public static Arm40Correlator InvalidCorrelator
+		{
+			get
+			{
+				Arm40Correlator returnResult = invalidCorrelator;
+				
+				return returnResult;
+			}
+			
+		}
+		
+	public Arm40Correlator(byte[] corrBytes, int offset):base(corrBytes, offset)
+	{
+          System.String methodName = "Arm40Correlator";
+    }
+	// end constructor Arm40Correlator
+	
+
+	// Utility methods
+	private int byteToUInt(byte aByte)
+	{
+		int result = aByte;
+		
+		if (result < 0)
+		{
+			result += 256;
+		}
+		
+		return result;
+	} // end of method byteToUInt
+		
+           
+	protected internal override int getLengthInternal(byte[] array, int offset, int[] length)
+	{
+		int resultCode = 0;
+		
+		int firstChar = byteToUInt(array[0]);
+		
+		int secondChar = byteToUInt(array[1]);
+		
+		length[0] = (firstChar * 256 + secondChar);
+			
+		if (length[0] > array.Length)
+		{
+			resultCode = 127;
+		}
+		
+		return resultCode;
+	} // end of method getLengthInternal
+	
+	
+	// Methods inherited from Object
+	
+        public  override bool Equals(System.Object obj)
+	{
+		bool result = true;
+		
+		int thisLength = getLength();
+		
+		byte[] thisByteArray = getBytes();
+		
+		if (!(obj is Arm40Correlator))
+		{
+			return false;
+		}
+		
+		Arm40Correlator compareCorr = (Arm40Correlator) obj;
+		
+		if ((System.Object)compareCorr == this)
+		{
+			return true;
+		}
+		
+		int compareLength = compareCorr.getLength();
+		
+		byte[] compareArray = compareCorr.getBytes();
+			
+		
+		if (thisLength == compareLength)
+		{
+			for (int index = 0; (index < thisLength) && (result); )
+			{
+				if (thisByteArray[index] == compareArray[index])
+				{
+					index ++;
+					result = true;
+				}
+				else
+					result = false;
+			}
+		}
+		else
+			result = false;
+		
+		return result;
+	}
+
+        public  override int GetHashCode()
+        {
+            int hashCode = base.GetHashCode();
+            
+            return hashCode;
+        }
+	public static short getTMTPFlags(sbyte[] inputCorrelator)
+	{
+        if (inputCorrelator == null || inputCorrelator.Length < 112)
+		{
+			return - 1;
+		} // end of if(sbyte = null)
+		
+        return (short) ((inputCorrelator[108] << 8) | (inputCorrelator[109]));
+	}
+	
+	public static int getCurrentPatternID(sbyte[] inputCorrelator)
+	{
+		int outputValue;
+		
+		if (inputCorrelator != null)
+		{
+            try
+            {
+                outputValue = ((inputCorrelator[104] & 255) << 24);
+                outputValue |= ((inputCorrelator[105] & 255) << 16);
+                outputValue |= ((inputCorrelator[106] & 255) << 8);
+                outputValue |= (inputCorrelator[107] & 255);
+            }
+            catch (IndexOutOfRangeException)
+            {
+                outputValue = -1;
+            }
+		} // end of if (!= null)
+		else
+		{
+			outputValue =  - 1;
+		} // end of if (sbyte == null)
+		
+		return outputValue;
+	}
+	
+	public static int getCurrentTransactionID(sbyte[] inputCorrelator)
+	{
+		int outputValue;
+		
+		if (inputCorrelator != null)
+		{
+            try
+            {
+                outputValue = ((inputCorrelator[64] & 255) << 24);
+                outputValue |= ((inputCorrelator[65] & 255) << 16);
+                outputValue |= ((inputCorrelator[66] & 255) << 8);
+                outputValue |= (inputCorrelator[67] & 255);
+            }
+            catch (IndexOutOfRangeException)
+            {
+                outputValue = -1;
+            }
+		} // end of if (!= null)
+		else
+		{
+			outputValue =  - 1;
+		} // end of if (sbyte == null)
+		
+		return outputValue;
+	}
+	
+	public static sbyte[] getJavaApplicationFlags(sbyte[] inputCorrelator)
+	{
+		sbyte[] applicationFlags = new sbyte[4];
+		
+		if (inputCorrelator != null)
+		{
+			applicationFlags[0] = inputCorrelator[110];
+			applicationFlags[1] = inputCorrelator[111];
+			applicationFlags[2] = inputCorrelator[80];
+			applicationFlags[3] = inputCorrelator[81];
+		} // end of if (!= null)
+		else
+		{
+			applicationFlags = null;
+		} // end of if ( == null)
+		
+		return applicationFlags;
+	}
+	
+	public static sbyte[] getManagementServerID(sbyte[] inputCorrelator)
+	{
+		sbyte[] msID = new sbyte[16];
+		
+		
+		if (inputCorrelator != null)
+		{
+			for (int index = 0; index < 16; index++)
+			{
+				msID[index] = inputCorrelator[8 + index];
+			}
+		} // end of if (!= null)
+		else
+		{
+			msID = null;
+		} // end of if (== null)
+		
+		return msID;
+	}
+	
+	public static int getOriginPatternID(sbyte[] inputCorrelator)
+	{
+		int outputValue;
+		
+		if (inputCorrelator != null)
+		{
+            try
+            {
+                outputValue = ((inputCorrelator[96] & 255) << 24);
+                outputValue |= ((inputCorrelator[97] & 255) << 16);
+                outputValue |= ((inputCorrelator[98] & 255) << 8);
+                outputValue |= (inputCorrelator[99] & 255);
+            }
+            catch (IndexOutOfRangeException)
+            {
+                outputValue = -1;
+            }
+		} // end of if (!= null)
+		else
+		{
+			outputValue =  - 1;
+		} // end of if (sbyte == null)
+		
+		return outputValue;
+	}
+	
+	public static int getOriginTransactionID(sbyte[] inputCorrelator)
+	{
+		int outputValue;
+		
+		if (inputCorrelator != null)
+		{
+            try
+            {
+                outputValue = (inputCorrelator[44] << 24);
+                outputValue |= ((inputCorrelator[45] & 255) << 16);
+                outputValue |= ((inputCorrelator[46] & 255) << 8);
+                outputValue |= (inputCorrelator[47] & 255);
+            }
+            catch (IndexOutOfRangeException)
+            {
+                outputValue = -1;
+            }
+		} // end of if (!= null)
+		else
+		{
+			outputValue =  - 1;
+		} // end of if (sbyte == null)
+		
+		return outputValue;
+	}
+	
+	public static int getPolicyID(sbyte[] inputCorrelator)
+	{
+		int outputValue;
+		
+		if (inputCorrelator != null)
+		{
+            try
+            {
+                outputValue = ((inputCorrelator[36] & 255) << 24);
+                outputValue |= ((inputCorrelator[37] & 255) << 16);
+                outputValue |= ((inputCorrelator[38] & 255) << 8);
+                outputValue |= (inputCorrelator[39] & 255);
+            }
+            catch (IndexOutOfRangeException)
+            {
+                outputValue = -1;
+            }
+		} // end of if (!= null)
+		else
+		{
+			outputValue =  - 1;
+		} // end of if (sbyte == null)
+		
+		return outputValue;
+	}
+	
+	public static sbyte getVersion(sbyte[] inputCorrelator)
+	{
+		sbyte outputValue;
+		
+		if (inputCorrelator != null)
+		{
+			outputValue = inputCorrelator[4];
+		} // end of if(sbyte != null)
+		else
+		{
+			outputValue =  - 1;
+		} // end of if (sbyte == null)
+		
+		return outputValue;
+	}
+	static Arm40Correlator()
+	{
+		{
+			Arm40Correlator.invalidCorrelator = null;
+			byte[] invalidArray = new byte[512];
+			invalidArray[2] = 127;
+			invalidArray[3] = 0;
+			invalidCorrelator = new Arm40Correlator(invalidArray, 0);
+		}
+	}
+	}
+}

@@ -1,0 +1,9 @@
+using IxvoVik.Arm40.Provisional.transaction;
+
+namespace IxvoVik.Arm40.Provisional.metric
+{
+public interface IArmMetric:IArmInterface
+{
+	IArmMetricDefinition getDefinition();
+}
+}

@@ -1,0 +1,11 @@
+using IxvoVik.Arm40.Provisional.transaction;
+
+namespace IxvoVik.Arm40.Provisional.metric
+{
+	
+public interface IArmMetricCounter32:IArmMetric
+{
+	int get();
+	int set(int value);
+}
+}

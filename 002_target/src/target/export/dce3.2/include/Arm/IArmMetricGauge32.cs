@@ -1,0 +1,10 @@
+using IxvoVik.Arm40.Provisional.transaction;
+
+namespace IxvoVik.Arm40.Provisional.metric
+{
+public interface IArmMetricGauge32:IArmMetric
+{
+	int get();
+	int set(int value);
+}
+}

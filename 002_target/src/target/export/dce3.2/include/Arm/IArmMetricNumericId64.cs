@@ -1,0 +1,11 @@
+using IxvoVik.Arm40.Provisional.transaction;
+
+namespace IxvoVik.Arm40.Provisional.metric
+{
+	
+public interface IArmMetricNumericId64:IArmMetric
+{
+	long get();
+	int set(long value);
+}
+}
