@@ -1,7 +1,6 @@
 using Thread = System.Threading.Thread;
 using IBM.arm40.metric;
 using IBM.arm40.transaction;
-using IBM.arm40.utils;
 using IxvoVik.Arm40.Provisional.metric;
 using IxvoVik.Arm40.Provisional.transaction;
 using Arm40MetricTypeGaugeFloat32 = IBM.arm40.metric.helper.Arm40MetricTypeGaugeFloat32;
@@ -211,6 +210,7 @@ namespace IBM.arm40.metric
                 tempMetric = armMetrics[index];
             }
 
+            SetErrorCodeInternal(funcname, tempError);
             return tempMetric;
         }
 
@@ -251,6 +251,7 @@ namespace IBM.arm40.metric
                 tempBool = armMetricsValid[index];
             }
 
+            SetErrorCodeInternal(funcname, tempError);
             return tempBool;
         }
 

@@ -2,7 +2,6 @@ using System;
 using Thread = System.Threading.Thread;
 using IBM.arm40.metric;
 using IBM.arm40.transaction;
-using IBM.arm40.utils;
 using IxvoVik.Arm40.Provisional.metric;
 using IxvoVik.Arm40.Provisional.transaction;
 using Arm40MetricString32 = IBM.arm40.metric.Arm40MetricString32;
@@ -156,6 +155,7 @@ namespace IBM.arm40.metric
                 definitionCopy = metricDefinitions[index];
             }
 
+            SetErrorCodeInternal(funcname, tempError);
             return definitionCopy;
         }
     }

@@ -1,7 +1,6 @@
 using Thread = System.Threading.Thread;
 using IBM.arm40.metric;
 using IBM.arm40.transaction;
-using IBM.arm40.utils;
 using IxvoVik.Arm40.Provisional.metric;
 using IxvoVik.Arm40.Provisional.transaction;
 using Arm40MetricTypeNumericId64 = IBM.arm40.metric.helper.Arm40MetricTypeNumericId64;

@@ -332,9 +332,9 @@ namespace IBM.arm40.tranreport
 
 		{
 
-			generateCorrelatorSubbuffers = new Object[2];
+			generateCorrelatorSubbuffers = new Object[3];
 
-			reportTransactionSubbuffers = new Object[4];
+			reportTransactionSubbuffers = new Object[5];
 
 
 
@@ -355,6 +355,16 @@ namespace IBM.arm40.tranreport
 			generateCorrelatorSubbuffers[1] = armUser;
 
 			reportTransactionSubbuffers[2] = armUser;
+
+		}
+
+
+
+		protected internal override void updateTranContextURISubbuffer()
+
+		{
+
+			generateCorrelatorSubbuffers[2] = reportTransactionSubbuffers[4] = getContextURIValue();
 
 		}
 

@@ -332,7 +332,7 @@ namespace IBM.arm40
             for (int i = 0; i < 5; i++)
                 if (!array.values[i].Equals(IntPtr.Zero))
                     Marshal.FreeCoTaskMem(array.values[i]);
-            Marshal.DestroyStructure(tran_context.subbuffer_array, typeof(native.arm_subbuffer_array_t));
+            Marshal.FreeCoTaskMem(tran_context.subbuffer_array);
             return retCode;
         }
 
@@ -354,7 +354,7 @@ namespace IBM.arm40
         public int armStopTransaction(long startHandle, int tranStatus, int flags, Object[] objectArray)
         {
             Int32 retCode = 0;
-            native.arm_buffer4_t tran_buffer = new native.arm_buffer4_t();
+            native.arm_buffer4_t tran_buffer = native.Arm40SubbuffersConvertor.convertTransStopSubbuffer(objectArray);
             try
             {
                 retCode = IBM.arm40.native.Arm40NativeMethods.arm_stop_transaction(startHandle,
@@ -364,6 +364,11 @@ namespace IBM.arm40
             {
                 System.Console.WriteLine(nativeException.Message);
             }
+            var array = (native.arm_subbuffer_array_t)Marshal.PtrToStructure(tran_buffer.subbuffer_array, typeof(native.arm_subbuffer_array_t));
+            for (int i = 0; i < 5; i++)
+                if (!array.values[i].Equals(IntPtr.Zero))
+                    Marshal.FreeCoTaskMem(array.values[i]);
+            Marshal.FreeCoTaskMem(tran_buffer.subbuffer_array);
             return retCode;
         }
 
@@ -535,6 +540,16 @@ namespace IBM.arm40
             {
                 System.Console.WriteLine(nativeException.Message);
             }
+            var array = (native.arm_subbuffer_array_t)Marshal.PtrToStructure(correlator_parameters.subbuffer_array, typeof(native.arm_subbuffer_array_t));
+            if (!array.values[0].Equals(IntPtr.Zero))
+            {
+                var identity = (native.arm_subbuffer_tran_context_t)Marshal.PtrToStructure(array.values[0], typeof(native.arm_subbuffer_tran_context_t));
+                Marshal.FreeCoTaskMem(identity.context_value_array);
+            }
+            for (int i = 0; i < 5; i++)
+                if (!array.values[i].Equals(IntPtr.Zero))
+                    Marshal.FreeCoTaskMem(array.values[i]);
+            Marshal.FreeCoTaskMem(correlator_parameters.subbuffer_array);
             return retCode;
         }
 

@@ -30,9 +30,11 @@ namespace IBM.arm40.native
 	/// <summary>
 	/// Native structure.
 	/// </summary>
-	public struct arm_metric_binding_t
+	[StructLayout(LayoutKind.Explicit)]public struct arm_metric_binding_t
 	{
+		[FieldOffset(0)]
 		public byte slot;
+		[FieldOffset(8)]
 		public arm_id_t id;
 	};
 	/// <summary>
@@ -151,6 +153,10 @@ namespace IBM.arm40.native
 		public Int64 numericid64;
 		[FieldOffset(0)]
 		public IntPtr string32;
+		[FieldOffset(0)]
+		public arm_metric_cntrdivr32_t counterdivr32;
+		[FieldOffset(0)]
+		public arm_metric_gaugedivr32_t gaugedivr32;
 	};
 	/// <summary>
 	/// Native structure.
@@ -275,12 +281,77 @@ namespace IBM.arm40.native
 	/// <summary>
 	/// Native structure.
 	/// </summary>
-	public struct arm_subbuffer_user_t
+	[StructLayout(LayoutKind.Explicit)]public struct arm_subbuffer_user_t
+	{
+		[FieldOffset(0)]
+		public int format;
+		[FieldOffset(8)]
+		public String name; // length is ARM_NAME_MAX_LENGTH
+		[FieldOffset(16)]
+		public bool id_valid;
+		[FieldOffset(24)]
+		public arm_id_t id;
+	};
+	/// <summary>
+	/// Native structure.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential,CharSet=CharSet.Auto)]public struct arm_subbuffer_tran_identity_t
+	{
+		public Int32 format;
+		public int identity_property_count;
+		public IntPtr identity_property_array;
+		public Int32 context_name_count;
+		public IntPtr context_name_array;
+		public String uri;
+	};
+	/// <summary>
+	/// Native structure.
+	/// </summary>
+	public struct arm_subbuffer_app_context_t
 	{
 		public int format;
-		public String name; // length is ARM_NAME_MAX_LENGTH
+		public int context_value_count;
+		public IntPtr context_value_array;
+	};
+	/// <summary>
+	/// Native structure.
+	/// </summary>
+	[StructLayout(LayoutKind.Explicit)]public struct arm_subbuffer_system_address_t
+	{
+		[FieldOffset(0)]
+		public int format;
+		[FieldOffset(4)]
+		public short address_format;
+		[FieldOffset(6)]
+		public short address_length;
+		[FieldOffset(8)]
+		public IntPtr address;
+		[FieldOffset(16)]
 		public bool id_valid;
+		[FieldOffset(24)]
 		public arm_id_t id;
+	};
+	/// <summary>
+	/// Native structure, passed by reference; null stands for no ID.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]public class arm_id_t
+	{
+		[MarshalAs(UnmanagedType.ByValArray , SizeConst=16)]
+		public byte[] u_id = new byte[16];
+	};
+	/// <summary>
+	/// Native structure the agent writes an ID into.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]public class arm_id_out_t : arm_id_t
+	{
+	};
+	/// <summary>
+	/// Native structure, passed by reference; null stands for no correlator.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]public class arm_correlator_t
+	{
+		[MarshalAs(UnmanagedType.ByValArray , SizeConst=512)]
+		public byte[] opaque = new byte[512];
 	};
 	/// <summary>
 	/// Native structure.

@@ -16,7 +16,7 @@ namespace IBM.arm40.metric.helper
 		}
 		public override System.Object getInternalMetricValue()
 		{
-			return metricValue;
+			return metricValueNative;
 		}
 		public virtual System.String get()
 		{

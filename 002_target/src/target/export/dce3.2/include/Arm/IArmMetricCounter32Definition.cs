@@ -1,0 +1,8 @@
+using IxvoVik.Arm40.Provisional.transaction;
+
+namespace IxvoVik.Arm40.Provisional.metric
+{
+public interface IArmMetricCounter32Definition:IArmMetricDefinition
+{
+}
+}

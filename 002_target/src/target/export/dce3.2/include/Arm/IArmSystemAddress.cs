@@ -1,0 +1,15 @@
+using System;
+using IxvoVik.Arm40.Provisional.transaction;
+
+namespace IxvoVik.Arm40.Provisional.tranreport
+{
+	
+public interface IArmSystemAddress:IArmInterface
+{
+	byte[] getAddress();
+	
+	short getFormat();
+	
+	IArmID getID();
+}
+}

@@ -1,0 +1,14 @@
+using IxvoVik.Arm40.Provisional.transaction;
+
+namespace IxvoVik.Arm40.Provisional.metric
+{
+
+public interface IArmTransactionWithMetricsDefinition:IArmTransactionDefinition
+{
+	IArmMetricGroupDefinition MetricGroupDefinition
+	{
+		get;
+		
+	}
+}
+}
