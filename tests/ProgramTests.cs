@@ -38,7 +38,10 @@ namespace Arm40.Tests
             Func<string, string, string> line = (call, text) => Assert.Single(lines, l => l.StartsWith(call + " rc=0") && l.Contains(text));
 
             Assert.Contains("Executed 2 Edge transactions", output);
-            line("arm_register_application", "name=\"WebShop\" id=0102030405060708090A0B0C0D0E0F10 charset=1014 identity={\"Host\"=\"web1\",\"Version\"=\"2.1\"}");
+            // the program keeps properties in a Hashtable, so their order changes from run to run
+            string application = line("arm_register_application", "name=\"WebShop\" id=0102030405060708090A0B0C0D0E0F10 charset=1014 identity={");
+            Assert.Contains("\"Host\"=\"web1\"", application);
+            Assert.Contains("\"Version\"=\"2.1\"", application);
             line("arm_register_metric", "name=\"Load\"");
             line("arm_start_application", "group=\"frontend\" instance=\"web1-a\"");
             Assert.Contains("bindings={0:Items=", line("arm_register_transaction", "name=\"PlaceOrder\""));
