@@ -107,6 +107,12 @@ namespace Arm40.Tests
             Assert.Equal(Field(parentStart, "origin"), Field(childStart, "origin"));
             Assert.NotEqual(Field(parentStart, "current"), Field(childStart, "current"));
             Assert.Equal(parent.getCorrelator(), child.getParentCorrelator());
+
+            IArmTransaction second = factory.newArmTransaction(app, child.getDefinition());
+            byte[] shifted = new byte[3].Concat(parent.getCorrelator().getBytes()).ToArray();
+            string secondStart = Agent.Line(Agent.Lines(() => second.start(shifted, 3)), "arm_start_transaction");
+            Assert.Equal(Field(parentStart, "current"), Field(secondStart, "parent"));
+            Assert.Equal(Field(parentStart, "origin"), Field(secondStart, "origin"));
         }
 
         [Fact]

@@ -294,7 +294,7 @@ namespace IBM.arm40
             if (inputParentCorr != null)
             {
                 inputParentCorrelator = new native.arm_correlator_t();
-                inputParentCorr.CopyTo((Array)inputParentCorrelator.opaque, 0);
+                Array.Copy(inputParentCorr, parentCorrOffset, inputParentCorrelator.opaque, 0, Math.Min(inputParentCorr.Length - parentCorrOffset, inputParentCorrelator.opaque.Length));
             }
             outCurrentCorrelator = new native.arm_correlator_t();
 
