@@ -66,6 +66,9 @@ namespace Arm40.Tests
             Assert.Equal(int.Parse(TransactionTests.Field(parentStart, "current")), Arm40Correlator.getOriginTransactionID(bytes));
             Assert.Equal(16, Arm40Correlator.getManagementServerID(bytes).Length);
             Assert.Equal(0, Arm40Correlator.getTMTPFlags(bytes));
+            bytes[108] = 1;
+            bytes[109] = -128;
+            Assert.Equal(0x180, Arm40Correlator.getTMTPFlags(bytes));
             Assert.Equal(-1, Arm40Correlator.getTMTPFlags(new sbyte[4]));
             Assert.Equal(-1, Arm40Correlator.getCurrentTransactionID(null));
         }

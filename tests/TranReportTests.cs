@@ -26,7 +26,10 @@ namespace Arm40.Tests
             report.setContextValue(0, "north");
             Assert.Equal(0, report.setContextURIValue("/forward"));
             report.setTraceRequested(true);
-            report.setParentCorrelator(caller.getCorrelator());
+            // the parent's correlator read at an offset from a buffer larger than a correlator
+            byte[] buffer = new byte[1024];
+            caller.getCorrelator().getBytes().CopyTo(buffer, 3);
+            report.setParentCorrelator(factory.newArmCorrelator(buffer, 3));
             IArmCorrelator corr = null;
             string generate = Agent.Line(Agent.Lines(() => corr = report.generateCorrelator()), "arm_generate_correlator");
 
@@ -38,6 +41,7 @@ namespace Arm40.Tests
 
             string reported = Agent.Line(Agent.Lines(() => report.report(ArmConstants.STATUS_GOOD, 2500000L)), "arm_report_transaction");
             Assert.Contains("tran=\"Forward\"", reported);
+            Assert.Equal(TransactionTests.Field(generate, "parent"), TransactionTests.Field(reported, "parent"));
             Assert.Contains("status=0 response_ns=2500000 stop_ms=-1", reported);
             Assert.Equal(TransactionTests.Field(generate, "current"), TransactionTests.Field(reported, "current"));
             Assert.Contains("context={\"north\"} uri=\"/forward\"", reported);

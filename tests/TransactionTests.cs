@@ -173,12 +173,27 @@ namespace Arm40.Tests
             app.end();
             Assert.Equal(-3, t.start());
             Assert.Equal(Arm40ErrorCodes.returnCodeNotFound, t.GetErrorMessage(t.GetErrorCode()));
+            Assert.Same(Arm40Correlator.InvalidCorrelator, t.getCorrelator());
+            Assert.Equal(Arm40ErrorCodes.ARM40_Arm40Transaction_transaction_is_inactive, t.stop(ArmConstants.STATUS_GOOD));
 
             IArmApplicationDefinition gone = app.getDefinition();
             gone.destroy();
             Assert.Equal(-2, factory.newArmTransactionDefinition(gone, "Late", null, null).GetErrorCode());
             gone.destroy();
             Assert.Equal(-2, gone.GetErrorCode());
+        }
+
+        [Fact]
+        public void NativeCallsThatThrowAreReportedAsFailed()
+        {
+            IArmApplication app;
+            Arm40Transaction t = (Arm40Transaction)Transaction("Throwing", null, out app);
+            Arm40NativeImplementation native = new Arm40NativeImplementation();
+            // output buffers shorter than the agent's ID and correlator
+            Assert.Equal(Arm40ErrorCodes.ARM40_MISC_Native_call_failed, native.armRegisterApplication("Short", null, 0, new object[] { null, 106 }, new byte[8]));
+            long handle = 0;
+            Assert.Equal(Arm40ErrorCodes.ARM40_MISC_Native_call_failed, native.armStartTransaction(((Arm40Application)app).InternalHandle,
+                ((Arm40TransactionDefinition)t.getDefinition()).InternalID, null, 0, 0, new object[] { null, null, 0L, null, null }, new byte[16], ref handle));
         }
 
         [Fact]

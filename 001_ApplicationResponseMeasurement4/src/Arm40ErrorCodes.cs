@@ -66,6 +66,7 @@ namespace IBM.arm40
 		public static readonly int ARM40_MISC_RANGE_BEGIN = - 15000;
 		public static readonly int ARM40_MISC_Native_library_loading_failed = ARM40_MISC_RANGE_BEGIN - 1;
 		public static readonly int ARM40_MISC_PACKAGING_ERROR = ARM40_MISC_RANGE_BEGIN - 2;
+		public static readonly int ARM40_MISC_Native_call_failed = ARM40_MISC_RANGE_BEGIN - 3;
 		
 		
 		public static readonly int ARM40_Arm40IdentityProperties_RANGE_BEGIN = - 15050;

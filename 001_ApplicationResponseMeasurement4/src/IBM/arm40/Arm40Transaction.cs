@@ -838,7 +838,10 @@ namespace IBM.arm40
 
 
 
-				transactionStarted();
+				if (functionRC == 0)
+					transactionStarted();
+				else
+					currentCorrelatorByteArray = null;
 
 			}
 

@@ -52,6 +52,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
 
             var array = (native.arm_subbuffer_array_t)Marshal.PtrToStructure(app_subbuffer.subbuffer_array, typeof(native.arm_subbuffer_array_t));
@@ -90,6 +91,7 @@ namespace IBM.arm40
             catch (Exception)
             {
                 System.Console.WriteLine("error in arm destory application");
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
             return retCode;
         }
@@ -147,6 +149,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
 
             var array = (native.arm_subbuffer_array_t)Marshal.PtrToStructure(tran_subbuffer.subbuffer_array, typeof(native.arm_subbuffer_array_t));
@@ -228,6 +231,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
             return retCode;
         }
@@ -265,6 +269,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
 
             var array = (native.arm_subbuffer_array_t)Marshal.PtrToStructure(app_context.subbuffer_array, typeof(native.arm_subbuffer_array_t));
@@ -316,6 +321,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
             var array = (native.arm_subbuffer_array_t)Marshal.PtrToStructure(tran_context.subbuffer_array, typeof(native.arm_subbuffer_array_t));
             if (!array.values[0].Equals(IntPtr.Zero))
@@ -346,6 +352,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
 
             return retCode;
@@ -363,6 +370,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
             var array = (native.arm_subbuffer_array_t)Marshal.PtrToStructure(tran_buffer.subbuffer_array, typeof(native.arm_subbuffer_array_t));
             for (int i = 0; i < 5; i++)
@@ -385,6 +393,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
 
 
@@ -413,6 +422,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
 
             return retCode;
@@ -460,14 +470,14 @@ namespace IBM.arm40
             if (inputParentCorrelator != null)
             {
                 parentCorrelator = new native.arm_correlator_t();
-                inputParentCorrelator.CopyTo((Array)parentCorrelator.opaque, parentCorrOffset);
+                Array.Copy(inputParentCorrelator, parentCorrOffset, parentCorrelator.opaque, 0, Math.Min(inputParentCorrelator.Length - parentCorrOffset, parentCorrelator.opaque.Length));
             }
             currentCorrelatorValue = null;
             if (currentCorrelator != null)
             {
 
                 currentCorrelatorValue = new native.arm_correlator_t();
-                currentCorrelator.CopyTo((Array)currentCorrelatorValue.opaque, currentCorrOffset);
+                Array.Copy(currentCorrelator, currentCorrOffset, currentCorrelatorValue.opaque, 0, Math.Min(currentCorrelator.Length - currentCorrOffset, currentCorrelatorValue.opaque.Length));
             }
 
             native.arm_buffer4_t tran_report = native.Arm40SubbuffersConvertor.convertTranReportSubbuffer(objectArray);
@@ -489,6 +499,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
             var array = (native.arm_subbuffer_array_t)Marshal.PtrToStructure(tran_report.subbuffer_array, typeof(native.arm_subbuffer_array_t));
             if (!array.values[0].Equals(IntPtr.Zero))
@@ -520,7 +531,7 @@ namespace IBM.arm40
             if (inputParentCorrelator != null)
             {
                 parentCorrelator = new native.arm_correlator_t();
-                inputParentCorrelator.CopyTo((Array)parentCorrelator.opaque, parentCorrOffset);
+                Array.Copy(inputParentCorrelator, parentCorrOffset, parentCorrelator.opaque, 0, Math.Min(inputParentCorrelator.Length - parentCorrOffset, parentCorrelator.opaque.Length));
             }
             native.arm_correlator_t currentCorrelator = new native.arm_correlator_t();
             native.arm_buffer4_t correlator_parameters =
@@ -539,6 +550,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
             var array = (native.arm_subbuffer_array_t)Marshal.PtrToStructure(correlator_parameters.subbuffer_array, typeof(native.arm_subbuffer_array_t));
             if (!array.values[0].Equals(IntPtr.Zero))
@@ -585,6 +597,7 @@ namespace IBM.arm40
             catch (Exception nativeException)
             {
                 System.Console.WriteLine(nativeException.Message);
+                retCode = Arm40ErrorCodes.ARM40_MISC_Native_call_failed;
             }
             return retCode;
         }

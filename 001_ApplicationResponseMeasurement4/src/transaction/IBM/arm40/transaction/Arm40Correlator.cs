@@ -95,13 +95,13 @@ namespace IBM.arm40.transaction
 	{
 		int resultCode = 0;
 		
-		int firstChar = byteToUInt(array[0]);
+		int firstChar = byteToUInt(array[offset]);
 		
-		int secondChar = byteToUInt(array[1]);
+		int secondChar = byteToUInt(array[offset + 1]);
 		
 		length[0] = (firstChar * 256 + secondChar);
 			
-		if (length[0] > array.Length)
+		if (length[0] > array.Length - offset)
 		{
 			resultCode = 127;
 		}
@@ -169,7 +169,7 @@ namespace IBM.arm40.transaction
 			return - 1;
 		} // end of if(sbyte = null)
 		
-        return (short) ((inputCorrelator[108] << 8) | (inputCorrelator[109]));
+        return (short) ((inputCorrelator[108] << 8) | (inputCorrelator[109] & 255));
 	}
 	
 	public static int getCurrentPatternID(sbyte[] inputCorrelator)
