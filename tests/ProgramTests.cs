@@ -63,6 +63,25 @@ namespace Arm40.Tests
         }
 
         [Fact]
+        public void TopologyWithoutOptionalIdsAndWithCommentsIsRunWhole()
+        {
+            string topology = Path.GetTempFileName(), log = Path.GetTempFileName();
+            File.WriteAllText(topology, "<TOPOLOGY><ARMAPPLICATIONDEFINITION NAME=\"NoId\"><METRICGROUP NAME=\"G\">"
+                + "<METRIC NAME=\"First\" TYPE=\"COUNTER32\" VALUE=\"1\" ARMID=\"11111111111111111111111111111111\"/><METRIC NAME=\"Second\" TYPE=\"COUNTER32\" VALUE=\"2\"/>"
+                + "</METRICGROUP><ARMAPPLICATIONINSTANCE NAME=\"i\" GROUP=\"g\"><!-- note -->"
+                + "<TRANSACTION NAME=\"T\" METRICGROUP=\"G\" COUNT=\"1\" TREECOUNT=\"0\" DURATION=\"1\"/></ARMAPPLICATIONINSTANCE></ARMAPPLICATIONDEFINITION></TOPOLOGY>");
+            Run(log, "-f", topology);
+            string[] lines = File.ReadAllLines(log);
+            File.Delete(log);
+            File.Delete(topology);
+
+            Assert.Single(lines, l => l.StartsWith("arm_register_application rc=0 name=\"NoId\""));
+            string second = Assert.Single(lines, l => l.StartsWith("arm_register_metric rc=0") && l.Contains("name=\"Second\""));
+            Assert.NotEqual("11111111111111111111111111111111", TransactionTests.Field(second, "id"));
+            Assert.Contains("metrics={0:First=1,1:Second=2}", Assert.Single(lines, l => l.StartsWith("arm_start_transaction rc=0") && l.Contains("tran=\"T\"")));
+        }
+
+        [Fact]
         public void WithoutArgumentsTheUsageIsPrinted()
         {
             Assert.StartsWith("-f <filename>", Run(""));

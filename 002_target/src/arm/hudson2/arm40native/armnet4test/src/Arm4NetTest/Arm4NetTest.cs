@@ -229,8 +229,8 @@ namespace Arm4NetTest
 	 			while (ie != null && ie.MoveNext()) 
 	 			{
 	 				IxvoVik.Arm40.Provisional.transaction.IArmIdentityPropertiesTransaction propsTran = null;
-	 				transactionNode = (MSXML2.IXMLDOMElement)ie.Current;
-	 				if (transactionNode.tagName != TRANS_DEF_TAG)
+	 				transactionNode = ie.Current as MSXML2.IXMLDOMElement;
+	 				if (transactionNode != null && transactionNode.tagName != TRANS_DEF_TAG)
 		 				transactionNode = null;
 	 				if (transactionNode != null)
 	 				{
@@ -564,6 +564,7 @@ namespace Arm4NetTest
 		 				String sArmID=null;
 		 				metricDef = null;
 		 				metric=null;
+		 				armID=null;
 	 					try
 		 				{
 		 		    		Object displayUnformat = element.getAttribute(UNITS_TAG);
@@ -799,8 +800,8 @@ namespace Arm4NetTest
 	 				{
 	 					appName = (String)element.getAttribute(NAME_TAG);
 	 					Object armIDFormat = element.getAttribute(ARMID_TAG);
-	 					String sArmID = armIDFormat.ToString();
-	 					armID = tranFactory.newArmID(hexStringToByteArray(sArmID));
+	 					String sArmID = armIDFormat == null ? null : armIDFormat.ToString();
+	 					armID = sArmID == null ? null : tranFactory.newArmID(hexStringToByteArray(sArmID));
 	 					appPropertyList = element.getElementsByTagName(IDENTITYPROPERTIES_TAG);
 						
 	 					propertyIe = appPropertyList.GetEnumerator();
