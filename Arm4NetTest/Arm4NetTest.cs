@@ -219,7 +219,7 @@ namespace Arm4NetTest
 			String nodeGroupName = null;
 			int nodeAppID = 0;
 	 
-	 		MSXML2.IXMLDOMNodeList nodelist = (node as MSXML2.IXMLDOMElement).childNodes;
+	 		MSXML2.IXMLDOMNodeList nodelist = node.childNodes;
 	 		DEBUGLOG("Enter:" + method);
 	 		if (nodelist.length != 0)
 	 		{
@@ -523,7 +523,7 @@ namespace Arm4NetTest
 	 					
 	 					System.Console.WriteLine("appInst is "+appInstName + " appgroup is " + appGroupValue);
 	 					appinstance = tranFactory.newArmApplication(appDef,appGroupValue,appInstName, values);
-	 					ParseTransactions(appDef, appinstance, app, (Arm4Node)null, appID);
+	 					ParseTransactions(appDef, appinstance, app, null, appID);
 						
 	 				}
 					
@@ -1120,9 +1120,8 @@ namespace Arm4NetTest
 	 			bytes = new byte[hexString.Length / 2];
 	 			for (int bytesarrayindex = 0, stringIndex = 0; stringIndex < hexString.Length; bytesarrayindex++, stringIndex += 2)
 	 			{
-	 				char[] someArr = hexString.ToCharArray();
-					int first = (hex.IndexOf(someArr[stringIndex])) << 4;
-					int second = hex.IndexOf(someArr[stringIndex + 1]);
+					int first = (hex.IndexOf(hexString[stringIndex])) << 4;
+					int second = hex.IndexOf(hexString[stringIndex + 1]);
 	 				int hexvalue = second | first;
 	 				bytes[bytesarrayindex] = (byte)hexvalue;
 	 			}
@@ -1151,9 +1150,8 @@ namespace Arm4NetTest
 	 			{
 	 				int left = (bytes[i] & LHS_MASK) >> 4;
 	 				int right = (bytes[i] & RHS_MASK);
-					char[] someArr = hex.ToCharArray();
-	 				hexStr.Append(someArr[left]);
-	 				hexStr.Append(someArr[right]);
+	 				hexStr.Append(hex[left]);
+	 				hexStr.Append(hex[right]);
 	 
 	 					}
 	 		}
@@ -1176,8 +1174,7 @@ namespace Arm4NetTest
 
 	public static long getAccurateCurrentTime()
 	{
-		long nanoTime = (long)DateTime.Now.Ticks;
-		return nanoTime;
+		return DateTime.Now.Ticks;
 	}
 
 	 	

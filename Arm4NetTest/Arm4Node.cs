@@ -150,10 +150,7 @@ namespace Arm4NetTest {
 
     public Object[] getChildren()
     {
-      Object[] result = null;
-      int size = children.ToArray().Length;
-      result = children.ToArray();
-      return result;
+      return children.ToArray();
     }
 
     public static void setFactories(IArmTransactionFactory pTran,
@@ -285,7 +282,7 @@ namespace Arm4NetTest {
         else {
           if (hasMetrics) {
             ((IArmTranReportWithMetrics)tranReport).setParentCorrelator(parentCorr);
-            ((IArmTranReport)tranReport).report(status,duration);
+            tranReport.report(status,duration);
           }
           else {
             tranReport.setParentCorrelator(parentCorr);
@@ -319,8 +316,7 @@ namespace Arm4NetTest {
 
     public bool doStop()
     {
-      bool result = true;
-      return result;
+      return true;
     }
   }
 }

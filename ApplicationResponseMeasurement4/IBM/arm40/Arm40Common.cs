@@ -70,13 +70,8 @@ namespace IBM.arm40
 			System.String pack = fullClassName.Substring(0, (split) + 1);
 			System.String className = fullClassName.Substring(split + 1);
 			System.String callbackClassName = pack + "Arm" + className.Substring(5);
-            bool isCropped = Arm40ErrorCodes.isSuccessful(errorCode);
-			if (!isCropped)
-			{
-				isCropped = !(errorCallback == null);
-				if (isCropped)
-					errorCallback.errorCodeSet(this, callbackClassName, methodName);
-			}
+			if (!Arm40ErrorCodes.isSuccessful(errorCode) && errorCallback != null)
+				errorCallback.errorCodeSet(this, callbackClassName, methodName);
 			return 0;
 		}
 		/// <summary> Resets the error code (errorCode) to zero. Many of the methods defined in

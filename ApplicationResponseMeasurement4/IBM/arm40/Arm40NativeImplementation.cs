@@ -27,7 +27,7 @@ namespace IBM.arm40
             if (inAppIdBytes != null && inAppIdBytes.Length > 0)
             {
                 input_app_id.u_id = new byte[16];
-                inAppIdBytes.CopyTo((Array)input_app_id.u_id, 0);
+                inAppIdBytes.CopyTo(input_app_id.u_id, 0);
             }
             else
             {
@@ -45,9 +45,9 @@ namespace IBM.arm40
                       ref app_subbuffer,
                       output_app_id);
                 if (output_app_id.u_id.Length == outAppIdBytes.Length)
-                    output_app_id.u_id.CopyTo((Array)outAppIdBytes, 0);
+                    output_app_id.u_id.CopyTo(outAppIdBytes, 0);
                 else
-                    input_app_id.u_id.CopyTo((Array)outAppIdBytes, 0);
+                    input_app_id.u_id.CopyTo(outAppIdBytes, 0);
             }
             catch (Exception nativeException)
             {
@@ -83,7 +83,7 @@ namespace IBM.arm40
             Int32 retCode = 0;
             native.arm_id_t input_app_id = new native.arm_id_t();
             input_app_id.u_id = new byte[16];
-            applicationID.CopyTo((Array)input_app_id.u_id, 0);
+            applicationID.CopyTo(input_app_id.u_id, 0);
             try
             {
                 retCode = native.Arm40NativeMethods.arm_destroy_application(input_app_id, flags, null);
@@ -114,14 +114,14 @@ namespace IBM.arm40
             Int32 retCode = 0;
             native.arm_id_t input_app_id = new native.arm_id_t();
             input_app_id.u_id = new byte[16];
-            inputAppIdBytes.CopyTo((Array)input_app_id.u_id, 0);
+            inputAppIdBytes.CopyTo(input_app_id.u_id, 0);
             native.arm_id_t input_tran_id = new native.arm_id_t();
             native.arm_id_out_t output_tran_id;
 
             if (inTransIdBytes != null && inTransIdBytes.Length > 0)
             {
                 input_tran_id.u_id = new byte[16];
-                inTransIdBytes.CopyTo((Array)input_tran_id.u_id, 0);
+                inTransIdBytes.CopyTo(input_tran_id.u_id, 0);
             }
             else
             {
@@ -142,9 +142,9 @@ namespace IBM.arm40
                           ref tran_subbuffer,
                           output_tran_id);
                 if (output_tran_id.u_id.Length == outTransIdBytes.Length)
-                    output_tran_id.u_id.CopyTo((Array)outTransIdBytes, 0);
+                    output_tran_id.u_id.CopyTo(outTransIdBytes, 0);
                 else
-                    input_tran_id.u_id.CopyTo((Array)outTransIdBytes, 0);
+                    input_tran_id.u_id.CopyTo(outTransIdBytes, 0);
             }
             catch (Exception nativeException)
             {
@@ -194,13 +194,13 @@ namespace IBM.arm40
             Int32 retCode = 0;
             native.arm_id_t input_app_id = new native.arm_id_t();
             input_app_id.u_id = new byte[16];
-            applicationID.CopyTo((Array)input_app_id.u_id, 0);
+            applicationID.CopyTo(input_app_id.u_id, 0);
             native.arm_id_t input_metric_id = new native.arm_id_t();
 
             if (inputMetricID != null && inputMetricID.Length > 0)
             {
                 input_metric_id.u_id = new byte[16];
-                inputMetricID.CopyTo((Array)input_metric_id.u_id, 0);
+                inputMetricID.CopyTo(input_metric_id.u_id, 0);
             }
             else
             {
@@ -214,7 +214,7 @@ namespace IBM.arm40
                                         input_app_id,
                                         metricName,
                                         (byte)format,
-                                        (short)usage,
+                                        usage,
                                         unit,
                                         input_metric_id,
                                         flags,
@@ -222,10 +222,10 @@ namespace IBM.arm40
                                         output_metric_id);
                 if (output_metric_id.u_id.Length == outputMetricID.Length)
                 {
-                    output_metric_id.u_id.CopyTo((Array)outputMetricID, 0);
+                    output_metric_id.u_id.CopyTo(outputMetricID, 0);
                 }
                 else
-                    input_metric_id.u_id.CopyTo((Array)outputMetricID, 0);
+                    input_metric_id.u_id.CopyTo(outputMetricID, 0);
 
             }
             catch (Exception nativeException)
@@ -254,7 +254,7 @@ namespace IBM.arm40
             Int32 retCode = 0;
             native.arm_id_t app_id = new native.arm_id_t();
             app_id.u_id = new byte[16];
-            appIdBytes.CopyTo((Array)app_id.u_id, 0);
+            appIdBytes.CopyTo(app_id.u_id, 0);
             native.arm_buffer4_t app_context = native.Arm40SubbuffersConvertor.convertAppContextSubbuffer(objects);
             try
             {
@@ -292,7 +292,7 @@ namespace IBM.arm40
             Int32 retCode = 0;
             native.arm_id_t tran_id_t = new native.arm_id_t();
             tran_id_t.u_id = new byte[16];
-            tranIdBytes.CopyTo((Array)tran_id_t.u_id, 0);
+            tranIdBytes.CopyTo(tran_id_t.u_id, 0);
             native.arm_correlator_t inputParentCorrelator = null;
             native.arm_correlator_t outCurrentCorrelator;
 
@@ -316,7 +316,7 @@ namespace IBM.arm40
                                      ref tran_context,
                                      out transHandle,
                                      outCurrentCorrelator);
-                outCurrentCorrelator.opaque.CopyTo((Array)outCurrCorrelator, 0);
+                outCurrentCorrelator.opaque.CopyTo(outCurrCorrelator, 0);
             }
             catch (Exception nativeException)
             {
@@ -432,27 +432,23 @@ namespace IBM.arm40
         //Not needed for Java and not implemented in native either
         public int armBlockTransaction(long startHandle, int flags, Object[] objectArray, long[] blockHandle)
         {
-            Int32 retCode = 0;
-            return retCode;
+            return 0;
         }
 
         //Not needed for Java and not implemented in native either
         public int armUnblockTransaction(long startHandle, long blockHandle, int flags, Object[] objectArray)
         {
-            Int32 retCode = 0;
-            return retCode;
+            return 0;
         }
         //Not needed for Java and not implemented in native either
         public int armBindThread(long startHandle, int flags, Object[] objectArray)
         {
-            Int32 retCode = 0;
-            return retCode;
+            return 0;
         }
         //Not needed for Java and not implemented in native either
         public int armUnbindThread(long startHandle, int flags, Object[] objectArray)
         {
-            Int32 retCode = 0;
-            return retCode;
+            return 0;
         }
 
         public int armReportTransaction(long applicationHandle, byte[] tranIdBytes, int tranStatus,
@@ -463,7 +459,7 @@ namespace IBM.arm40
             Int32 retCode = 0;
             native.arm_id_t tran_id_t = new native.arm_id_t();
             tran_id_t.u_id = new byte[16];
-            tranIdBytes.CopyTo((Array)tran_id_t.u_id, 0);
+            tranIdBytes.CopyTo(tran_id_t.u_id, 0);
             native.arm_correlator_t parentCorrelator = null;
             native.arm_correlator_t currentCorrelatorValue;
 
@@ -526,7 +522,7 @@ namespace IBM.arm40
             Int32 retCode = 0;
             native.arm_id_t tran_id_t = new native.arm_id_t();
             tran_id_t.u_id = new byte[16];
-            tranIdBytes.CopyTo((Array)tran_id_t.u_id, 0);
+            tranIdBytes.CopyTo(tran_id_t.u_id, 0);
             native.arm_correlator_t parentCorrelator = null;
             if (inputParentCorrelator != null)
             {
@@ -545,7 +541,7 @@ namespace IBM.arm40
                                       flags,
                                       ref correlator_parameters,
                                       currentCorrelator);
-                currentCorrelator.opaque.CopyTo((Array)outCurrCorrelator, 0);
+                currentCorrelator.opaque.CopyTo(outCurrCorrelator, 0);
             }
             catch (Exception nativeException)
             {
@@ -568,22 +564,19 @@ namespace IBM.arm40
         //Not needed for Java and not implemented in native either
         public int armGetCorrelatorLength(byte[] correlator, int offset, int[] intOutput)
         {
-            Int32 retCode = 0;
-            return retCode;
+            return 0;
         }
 
         //Not needed for Java and not implemented in native either
         public int armGetCorrelatorFlags(byte[] correlator, int offset, int corrFlagNum, bool[] flag)
         {
-            Int32 retCode = 0;
-            return retCode;
+            return 0;
         }
 
         //Not needed for Java and not implemented in native either
         public int armGetErrorMessage(int charset, int errorCode, sbyte[] message)
         {
-            Int32 retCode = 0;
-            return retCode;
+            return 0;
         }
 
 

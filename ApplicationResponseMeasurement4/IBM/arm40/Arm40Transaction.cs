@@ -82,9 +82,7 @@ namespace IBM.arm40
 
 			}
 
-			Arm40Application app = this.application;
-
-			return app;
+			return this.application;
 
 		}
 
@@ -186,9 +184,7 @@ namespace IBM.arm40
 
 			}
 
-			Arm40TransactionDefinition transactionDefinition = this.transactionDefinition;
-
-			return transactionDefinition;
+			return this.transactionDefinition;
 
 		}
 
@@ -390,9 +386,7 @@ namespace IBM.arm40
 
 			}
 
-			String str = this.transactionContextURI;
-
-			return str;
+			return this.transactionContextURI;
 
 		}
 
@@ -534,9 +528,7 @@ namespace IBM.arm40
 
 
 
-			Arm40User user = this.armUser;
-
-			return user;
+			return this.armUser;
 
 		}
 
@@ -560,9 +552,7 @@ namespace IBM.arm40
 
 			}
 
-			bool traceState = this.transactionTraceState;
-
-			return traceState;
+			return this.transactionTraceState;
 
 		}
 
@@ -618,7 +608,7 @@ namespace IBM.arm40
 
 			long[] smArrTime = new long[1];
 
-			int sfRC = IBM.arm40.Arm40Common.nativeMethod.armGetArrivalTime(smArrTime);
+			IBM.arm40.Arm40Common.nativeMethod.armGetArrivalTime(smArrTime);
 
 			this.arrivalTime = smArrTime[0];
 
@@ -1005,7 +995,7 @@ namespace IBM.arm40
 
 
 
-			int sfRC = 0;
+			int functionRC = 0;
 
 
 
@@ -1017,7 +1007,7 @@ namespace IBM.arm40
 
 
 
-			return (sfRC);
+			return (functionRC);
 
 		}
 

@@ -18,15 +18,13 @@ namespace IBM.arm40.metric
 				ProcessSevereError(method);
 				return null;
 			}
-			Arm40MetricDefinition xlocalDef = metricDefinition;
-			return xlocalDef;
+			return metricDefinition;
 		}
 		virtual public sbyte Format
 		{
 			get
 			{
-				sbyte xlocalFormat = metricFormat;
-				return xlocalFormat;
+				return metricFormat;
 			}
 			
 		}

@@ -14,8 +14,7 @@ namespace IBM.arm40.metric
 		{
 			get
 			{
-				byte[] xlocalRef = outputMetricID;
-				return xlocalRef;
+				return outputMetricID;
 			}
 			
 		}
@@ -29,8 +28,7 @@ namespace IBM.arm40.metric
 				ProcessSevereError(method);
 				return null;
 			}
-			System.String xlocalName = metricName;
-			return xlocalName;
+			return metricName;
 		}
 		/// <seealso cref="com.ixvovik.arm40.provisional.metric.IArmMetricDefinition#getUnits">
 		/// </seealso>
@@ -43,8 +41,7 @@ namespace IBM.arm40.metric
 				ProcessSevereError(method);
 				return null;
 			}
-			System.String xlocalUnits = metricUnits;
-			return xlocalUnits;
+			return metricUnits;
 		}
 		/// <seealso cref="IArmMetricDefinition.getUsage()">
 		/// </seealso>
@@ -57,8 +54,7 @@ namespace IBM.arm40.metric
 				ProcessSevereError(method);
 				return - 1;
 			}
-			short xlocalUsage = metricUsage;
-			return xlocalUsage;
+			return metricUsage;
 		}
 		/// <seealso cref="IArmMetricDefinition.getID()">
 		/// </seealso>
@@ -71,15 +67,13 @@ namespace IBM.arm40.metric
 				ProcessSevereError(method);
 				return null;
 			}
-			Arm40ID xlocalRef = metricArmID;
-			return xlocalRef;
+			return metricArmID;
 		}
 		virtual public sbyte Format
 		{
 			get
 			{
-				sbyte xlocalFormat = metricFormat;
-				return xlocalFormat;
+				return metricFormat;
 			}
 			
 		}

@@ -32,8 +32,7 @@ namespace IBM.arm40.metric
                     return null;
                 }
 
-                Arm40MetricGroupDefinition definitionCopy = metricGroupDefinition;
-                return definitionCopy;
+                return metricGroupDefinition;
             }
         }
 
@@ -41,8 +40,7 @@ namespace IBM.arm40.metric
         {
             get
             {
-                bool[] validCopy = armMetricsValid;
-                return validCopy;
+                return armMetricsValid;
             }
         }
 
@@ -50,8 +48,7 @@ namespace IBM.arm40.metric
         {
             get
             {
-                object[] valueCopy = armMetricValues;
-                return valueCopy;
+                return armMetricValues;
             }
         }
 
@@ -59,8 +56,7 @@ namespace IBM.arm40.metric
         {
             get
             {
-                sbyte[] pFormatArray = formatArray;
-                return pFormatArray;
+                return formatArray;
             }
         }
 

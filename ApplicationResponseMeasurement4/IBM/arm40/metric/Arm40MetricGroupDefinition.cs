@@ -31,8 +31,7 @@ namespace IBM.arm40.metric
         {
             get
             {
-                short[] usage = usageArray;
-                return usage;
+                return usageArray;
             }
         }
 
@@ -40,8 +39,7 @@ namespace IBM.arm40.metric
         {
             get
             {
-                byte[][] id = metricIDArray;
-                return id;
+                return metricIDArray;
             }
         }
 

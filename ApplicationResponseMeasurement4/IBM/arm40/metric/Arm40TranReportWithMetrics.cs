@@ -54,9 +54,7 @@ namespace IBM.arm40.metric
 
 				}
 
-				Arm40MetricGroup mg = this.metricGroup;
-
-				return mg;
+				return this.metricGroup;
 
 			}
 
@@ -86,9 +84,7 @@ namespace IBM.arm40.metric
 
 				}
 
-				Arm40TransactionWithMetricsDefinition twmd = this.getDefinition() as Arm40TransactionWithMetricsDefinition;
-
-				return twmd;
+				return this.getDefinition() as Arm40TransactionWithMetricsDefinition;
 
 			}
 

@@ -18,8 +18,7 @@ namespace IBM.arm40.metric
 					ProcessSevereError(functionName);
 					return null;
 				}
-				Arm40MetricGroupDefinition mgd = this.metricGroupDefinition;
-				return mgd;
+				return this.metricGroupDefinition;
 			}
 		}
 

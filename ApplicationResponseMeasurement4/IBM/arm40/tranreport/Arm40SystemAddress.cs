@@ -24,7 +24,7 @@ namespace IBM.arm40.tranreport
 			
 			addressBytes = new byte[length];
 			
-			Array.Copy((System.Array) bytes, offset, (System.Array) addressBytes, 0, length);
+			Array.Copy(bytes, offset, addressBytes, 0, length);
 			
 			armID = (Arm40ID) id;
 		}

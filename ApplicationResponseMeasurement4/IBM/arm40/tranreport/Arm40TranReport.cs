@@ -86,9 +86,7 @@ namespace IBM.arm40.tranreport
 
 			}
 
-			long responseTime = this.responseTime;
-
-			return responseTime;
+			return this.responseTime;
 
 		}
 
@@ -172,7 +170,7 @@ namespace IBM.arm40.tranreport
 
 		{
 
-			return report(status, respTime, (long) ArmConstants.USE_CURRENT_TIME);
+			return report(status, respTime, ArmConstants.USE_CURRENT_TIME);
 
 		}
 
@@ -180,7 +178,7 @@ namespace IBM.arm40.tranreport
 
 		{
 
-			return report(status, respTime, (long) ArmConstants.USE_CURRENT_TIME, diagnosticDetail);
+			return report(status, respTime, ArmConstants.USE_CURRENT_TIME, diagnosticDetail);
 
 		}
 
@@ -194,7 +192,7 @@ namespace IBM.arm40.tranreport
 
 			ResetErrorCode();
 
-			int sfRC;
+			int functionRC;
 
 			int flags = 0;
 
@@ -210,7 +208,7 @@ namespace IBM.arm40.tranreport
 
 
 
-			sfRC = 0;
+			functionRC = 0;
 
 			this.responseTime = respTime;
 
@@ -230,7 +228,7 @@ namespace IBM.arm40.tranreport
 
 			byte[] parentCorrArray = null;
 
-			byte[] curentCorrArray = null;
+			byte[] currentCorrArray = null;
 
 			int parentCorrOffset = 0;
 
@@ -246,17 +244,17 @@ namespace IBM.arm40.tranreport
 
 			if (currentCorrelator != null)
 
-				curentCorrArray = currentCorrelator.BytesInternal;
+				currentCorrArray = currentCorrelator.BytesInternal;
 
 
 
-			sfRC = IBM.arm40.Arm40Common.nativeMethod.armReportTransaction(application.InternalHandle, transactionDefinition.InternalID, status, respTime, stopTime, parentCorrArray, parentCorrOffset, curentCorrArray, currentCorrOffset, flags, this.reportTransactionSubbuffers);
+			functionRC = IBM.arm40.Arm40Common.nativeMethod.armReportTransaction(application.InternalHandle, transactionDefinition.InternalID, status, respTime, stopTime, parentCorrArray, parentCorrOffset, currentCorrArray, currentCorrOffset, flags, this.reportTransactionSubbuffers);
 
 
 
 			transactionReported();
 
-			return sfRC;
+			return functionRC;
 
 
 
@@ -276,17 +274,17 @@ namespace IBM.arm40.tranreport
 
 
 
-			int sfRC = 0;
+			int functionRC = 0;
 
 			updateReportTransactionSubbufferDiagText(diagnosticDetail);
 
-			sfRC = report(status, respTime, stopTime);
+			functionRC = report(status, respTime, stopTime);
 
 			resetReportTransactionSubbufferDiagText();
 
 
 
-			return sfRC;
+			return functionRC;
 
 
 

@@ -53,7 +53,7 @@ namespace IBM.arm40.transaction
 				if (contextValues != null)
 				{
 					applicationContextValues = new System.String[contextValues.Length];
-					Array.Copy((System.Array) contextValues, 0, (System.Array) applicationContextValues, 0, contextValues.Length);
+					Array.Copy(contextValues, 0, applicationContextValues, 0, contextValues.Length);
 				}
 				
 				if (callNative)

@@ -39,9 +39,7 @@ namespace IBM.arm40.transaction
 				return null;
 			}
 			
-			System.String name = applicationName;
-			
-			return name;
+			return applicationName;
 		}
 		
 		public virtual IArmIdentityProperties getIdentityProperties()
@@ -56,9 +54,7 @@ namespace IBM.arm40.transaction
 				return null;
 			}
 			
-			IArmIdentityProperties properties = applicationProperties;
-			
-			return properties;
+			return applicationProperties;
 		}
 		
 		public virtual IArmID getID()
@@ -73,9 +69,7 @@ namespace IBM.arm40.transaction
 				return null;
 			}
 			
-			IArmID id = armID;
-			
-			return id;
+			return armID;
 		}
 		public Arm40ApplicationDefinition(int encoding, System.String name, IArmIdentityProperties identityProperties, IArmID id, bool callNative)
 		{
@@ -86,9 +80,7 @@ namespace IBM.arm40.transaction
 			
 			int tmpErrorCode = 0;
 			
-			bool conditionResult = (identityProperties == null) || (!((Arm40IdentityProperties) identityProperties).IsSevereError());
-			
-			if (conditionResult == false)
+			if (identityProperties != null && ((Arm40IdentityProperties) identityProperties).IsSevereError())
 			{
 				tmpErrorCode = Arm40ErrorCodes.ARM40_Arm40ApplicationDefinition_IdentityProperties_is_invalid;
 				
@@ -106,9 +98,7 @@ namespace IBM.arm40.transaction
 				
 				applicationEncoding = encoding;
 				
-				conditionResult = callNative;
-				
-				if (conditionResult)
+				if (callNative)
 				{
 					tmpErrorCode = callArmRegisterApplication();
 				}

@@ -12,60 +12,24 @@ namespace IBM.arm40.transaction
 		{
 			System.String methodName = "isAgentTrace";
 			
-			bool[] tmpIsTraceable = new bool[]{false};
-			
 			ResetErrorCode();
 			
-			bool returnResult;
-			
-			bool conditionResult = (byteArray[3] & (System.Int32) (0x80)) == 0;
-			
-			if (conditionResult == false)
-			{
-				tmpIsTraceable[0] = true;
-			}
-			else
-			{
-				tmpIsTraceable[0] = false;
-			}
-			
-			returnResult = tmpIsTraceable[0];
-			
-			return returnResult;
+			return (byteArray[3] & 0x80) != 0;
 		}
 		
 		public virtual bool isApplicationTrace()
 		{
 			System.String methodName = "isApplicationTrace";
 			
-			bool[] tmpIsTraceable = new bool[]{false};
-			
 			ResetErrorCode();
 			
-			bool returnResult;
-			
-			bool conditionResult = (byteArray[3] & (System.Int32) (0x40)) == 0;
-			
-			if (conditionResult == false)
-			{
-				tmpIsTraceable[0] = true;
-			}
-			else
-			{
-				tmpIsTraceable[0] = false;
-			}
-			
-			returnResult = tmpIsTraceable[0];
-			
-			return returnResult;
+			return (byteArray[3] & 0x40) != 0;
 		}
 		public static Arm40Correlator InvalidCorrelator
 		{
 			get
 			{
-				Arm40Correlator returnResult = invalidCorrelator;
-				
-				return returnResult;
+				return invalidCorrelator;
 			}
 			
 		}
@@ -127,7 +91,7 @@ namespace IBM.arm40.transaction
 		
 		Arm40Correlator compareCorr = (Arm40Correlator) obj;
 		
-		if ((System.Object)compareCorr == this)
+		if (compareCorr == this)
 		{
 			return true;
 		}
@@ -158,9 +122,7 @@ namespace IBM.arm40.transaction
 
         public  override int GetHashCode()
         {
-            int hashCode = base.GetHashCode();
-            
-            return hashCode;
+            return base.GetHashCode();
         }
 	public static short getTMTPFlags(sbyte[] inputCorrelator)
 	{

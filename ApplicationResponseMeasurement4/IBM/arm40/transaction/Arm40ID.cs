@@ -35,7 +35,7 @@ namespace IBM.arm40.transaction
 		
 		Arm40ID compareId = (Arm40ID) obj;
 		
-		if ((System.Object)compareId == this)
+		if (compareId == this)
 		{
 			return true;
 		}
@@ -66,9 +66,7 @@ namespace IBM.arm40.transaction
 
 	public  override int GetHashCode()
 	{
-		int hashCode = base.GetHashCode();
-		
-		return hashCode;
+		return base.GetHashCode();
 	}
 	}
 }

@@ -53,9 +53,7 @@ namespace IBM.arm40.transaction
 			
 			int tmpErrorCode = 0;
 			
-			bool conditionResult = (!((identityNames == null && identityValues != null) || (identityNames != null && identityValues == null) || ((identityNames != null && identityValues != null) && (identityNames.Length != identityValues.Length))));
-			
-			if (conditionResult == false)
+			if ((identityNames == null && identityValues != null) || (identityNames != null && identityValues == null) || ((identityNames != null && identityValues != null) && (identityNames.Length != identityValues.Length)))
 			{
 				
 				tmpErrorCode = Arm40ErrorCodes.ARM40_Arm40IdentityProperties_name_and_value_array_mismatch;
@@ -66,13 +64,11 @@ namespace IBM.arm40.transaction
 			}
 			else
 			{
-				conditionResult = (identityNames != null);
-				
-				if (conditionResult)
+				if (identityNames != null)
 				{
 					propIdentityNames = new System.String[identityNames.Length];
 					
-					Array.Copy((System.Array) identityNames, 0, (System.Array) propIdentityNames, 0, identityNames.Length);
+					Array.Copy(identityNames, 0, propIdentityNames, 0, identityNames.Length);
 					
 					propIdentityNamesNative = Arm40Control.convertToNative(propIdentityNames);
 				}
@@ -83,13 +79,11 @@ namespace IBM.arm40.transaction
 					propIdentityNamesNative = null;
 				}
 				
-				conditionResult = (identityValues != null);
-				
-				if (conditionResult)
+				if (identityValues != null)
 				{
 					propIdentityValues = new System.String[identityValues.Length];
 					
-					Array.Copy((System.Array) identityValues, 0, (System.Array) propIdentityValues, 0, identityValues.Length);
+					Array.Copy(identityValues, 0, propIdentityValues, 0, identityValues.Length);
 					
 					propIdentityValuesNative = Arm40Control.convertToNative(propIdentityValues);
 				}
@@ -100,13 +94,11 @@ namespace IBM.arm40.transaction
 					propIdentityValuesNative = null;
 				}
 				
-				conditionResult = (contextNames != null);
-				
-				if (conditionResult)
+				if (contextNames != null)
 				{
 					propContextNames = new System.String[contextNames.Length];
 					
-					Array.Copy((System.Array) contextNames, 0, (System.Array) propContextNames, 0, contextNames.Length);
+					Array.Copy(contextNames, 0, propContextNames, 0, contextNames.Length);
 					
 					propContextNamesNative = Arm40Control.convertToNative(propContextNames);
 				}
@@ -133,17 +125,13 @@ namespace IBM.arm40.transaction
 		
 		int tmpErrorCode;
 		
-		bool conditionResult = IsSevereError();
-		
-		if (conditionResult == true)
+		if (IsSevereError())
 		{
 			ProcessSevereError(methodName);
 			return null;
 		}
 		
-		conditionResult = (propIdentityNames == null);
-		
-		if (conditionResult)
+		if (propIdentityNames == null)
 		{
 			name = null;
 			
@@ -151,9 +139,7 @@ namespace IBM.arm40.transaction
 		}
 		else
 		{
-			conditionResult = (index < propIdentityNames.Length && !(index < 0));
-			
-			if (conditionResult == false)
+			if (index < 0 || index >= propIdentityNames.Length)
 			{
 				name = null;
 				
@@ -182,17 +168,13 @@ namespace IBM.arm40.transaction
 		
 		int tmpErrorCode;
 		
-		bool conditionResult = IsSevereError();
-		
-		if (conditionResult == true)
+		if (IsSevereError())
 		{
 			ProcessSevereError(methodName);
 			return null;
 		}
 		
-		conditionResult = (propIdentityValues == null);
-		
-		if (conditionResult)
+		if (propIdentityValues == null)
 		{
 			value = null;
 			
@@ -200,9 +182,7 @@ namespace IBM.arm40.transaction
 		}
 		else
 		{
-			conditionResult = (index < propIdentityValues.Length && !(index < 0));
-			
-			if (conditionResult == false)
+			if (index < 0 || index >= propIdentityValues.Length)
 			{
 				value = null;
 				
@@ -211,9 +191,7 @@ namespace IBM.arm40.transaction
 			else
 			{
 				// check the data length issue.
-				conditionResult = (propIdentityValues[index].Length > 256);
-				
-				if (conditionResult == true)
+				if (propIdentityValues[index].Length > 256)
 				{
 					value = propIdentityValues[index].Substring(0, 250);
 					
@@ -243,17 +221,13 @@ namespace IBM.arm40.transaction
 		
 		int tmpErrorCode;
 		
-		bool conditionResult = IsSevereError();
-		
-		if (conditionResult == true)
+		if (IsSevereError())
 		{
 			ProcessSevereError(methodName);
 			return null;
 		}
 		
-		conditionResult = (propContextNames == null);
-		
-		if (conditionResult)
+		if (propContextNames == null)
 		{
 			name = null;
 			
@@ -261,9 +235,7 @@ namespace IBM.arm40.transaction
 		}
 		else
 		{
-			conditionResult = (index < propContextNames.Length && !(index < 0));
-			
-			if (conditionResult == false)
+			if (index < 0 || index >= propContextNames.Length)
 			{
 				name = null;
 

@@ -41,9 +41,7 @@ namespace IBM.arm40.transaction
 			return null;
 		}
 		
-		System.String returnResult = uri;
-		
-		return returnResult;
+		return uri;
 	}
 }
 }

@@ -47,7 +47,7 @@ namespace IBM.arm40.transaction
 			{
 				byteArray = new byte[bytes.Length - offset];
 				
-				Array.Copy((System.Array) bytes, offset, (System.Array) byteArray, 0, byteArray.Length);
+				Array.Copy(bytes, offset, byteArray, 0, byteArray.Length);
 				
 				if (getLengthInternal(byteArray, 0, length) != 0)
 				{
@@ -82,7 +82,7 @@ namespace IBM.arm40.transaction
 			
 			byte[] bytes = new byte[tokenLength];
 			
-			Array.Copy((System.Array) byteArray, 0, (System.Array) bytes, 0, tokenLength);
+			Array.Copy(byteArray, 0, bytes, 0, tokenLength);
 			
 			return bytes;
 		}

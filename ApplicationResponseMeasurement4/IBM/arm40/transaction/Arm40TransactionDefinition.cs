@@ -51,9 +51,7 @@ namespace IBM.arm40.transaction
 
 			}
 
-			Arm40ApplicationDefinition appDef = this.applicationDefinition;
-
-			return appDef;
+			return this.applicationDefinition;
 
 		}
 
@@ -79,9 +77,7 @@ namespace IBM.arm40.transaction
 
 
 
-			Arm40ID id = this.armID;
-
-			return id;
+			return this.armID;
 
 		}
 
@@ -103,9 +99,7 @@ namespace IBM.arm40.transaction
 
 			}
 
-			Arm40IdentityPropertiesTransaction props = this.identityPropertiesTransaction;
-
-			return props;
+			return this.identityPropertiesTransaction;
 
 		}
 
@@ -129,9 +123,7 @@ namespace IBM.arm40.transaction
 
 
 
-			String name = transactionName;
-
-			return name;
+			return transactionName;
 
 		}
 
@@ -249,7 +241,7 @@ namespace IBM.arm40.transaction
 
 
 
-			byte[] idnBytes = armID == null ? null : armID.BytesInternal;
+			byte[] idBytes = armID == null ? null : armID.BytesInternal;
 
 
 
@@ -257,7 +249,7 @@ namespace IBM.arm40.transaction
 
 
 
-			functionRC = IBM.arm40.Arm40Common.nativeMethod.armRegisterTransaction(applicationDefinition.InternalID, transactionName, idnBytes, 0, registerTranSubbuffers, transactionID);
+			functionRC = IBM.arm40.Arm40Common.nativeMethod.armRegisterTransaction(applicationDefinition.InternalID, transactionName, idBytes, 0, registerTranSubbuffers, transactionID);
 
 
 

@@ -66,11 +66,11 @@ namespace IBM.arm40.transaction
 
                 if (inputLength >= NETWLM_ACCEPTQ_CLASSIFY_OUTPUT_SIZE)
                 {
-                    Array.Copy((Array)value, 0, (Array)buffer[2], 0, NETWLM_ACCEPTQ_CLASSIFY_OUTPUT_SIZE);
+                    Array.Copy(value, 0, (Array)buffer[2], 0, NETWLM_ACCEPTQ_CLASSIFY_OUTPUT_SIZE);
                 }
                 else
                 {
-                    Array.Copy((Array)value, 0, (Array)buffer[2], 0, inputLength);
+                    Array.Copy(value, 0, (Array)buffer[2], 0, inputLength);
                 }
             }
 
@@ -100,9 +100,7 @@ namespace IBM.arm40.transaction
         {
             bool[] tmpBool = (bool[])buffer[0];
 
-            bool resultValue = tmpBool[0];
-
-            return resultValue;
+            return tmpBool[0];
         }
 
         public virtual sbyte[] geNetworkClass()
@@ -110,7 +108,7 @@ namespace IBM.arm40.transaction
 
             sbyte[] result = new sbyte[NETWLM_ACCEPTQ_CLASSIFY_OUTPUT_SIZE];
 
-            Array.Copy((Array)buffer[2], 0, (Array)result, 0, 32);
+            Array.Copy((Array)buffer[2], 0, result, 0, 32);
 
             return result;
         }

@@ -27,8 +27,7 @@ namespace IBM.arm40.metric.helper
 				ProcessSevereError(method);
 				return 0;
 			}
-			int xlocalValue = metricValue[0];
-			return xlocalValue;
+			return metricValue[0];
 		}
 		public int set(int value)
 		{

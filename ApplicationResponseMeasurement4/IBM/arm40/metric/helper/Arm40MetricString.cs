@@ -27,8 +27,7 @@ namespace IBM.arm40.metric.helper
 				ProcessSevereError(method);
 				return null;
 			}
-			System.String xlocalValue = metricValue;
-			return xlocalValue;
+			return metricValue;
 		}
 		public virtual int set(System.String value)
 		{
