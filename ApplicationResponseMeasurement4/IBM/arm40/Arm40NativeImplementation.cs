@@ -26,7 +26,7 @@ namespace IBM.arm40
             native.arm_id_t input_app_id = new native.arm_id_t();
             if (inAppIdBytes != null && inAppIdBytes.Length > 0)
             {
-                input_app_id.u_id = new byte[16];
+                input_app_id.u_id = new byte[Arm40Control.ID_SIZE];
                 inAppIdBytes.CopyTo(input_app_id.u_id, 0);
             }
             else
@@ -34,7 +34,7 @@ namespace IBM.arm40
                 input_app_id = null;
             }
             native.arm_id_out_t output_app_id = new native.arm_id_out_t();
-            output_app_id.u_id = new byte[16];
+            output_app_id.u_id = new byte[Arm40Control.ID_SIZE];
             native.arm_buffer4_t app_subbuffer = native.Arm40SubbuffersConvertor.convertAppSubbuffer(objects);
             try
             {
@@ -82,7 +82,7 @@ namespace IBM.arm40
         {
             Int32 retCode = 0;
             native.arm_id_t input_app_id = new native.arm_id_t();
-            input_app_id.u_id = new byte[16];
+            input_app_id.u_id = new byte[Arm40Control.ID_SIZE];
             applicationID.CopyTo(input_app_id.u_id, 0);
             try
             {
@@ -113,14 +113,14 @@ namespace IBM.arm40
         {
             Int32 retCode = 0;
             native.arm_id_t input_app_id = new native.arm_id_t();
-            input_app_id.u_id = new byte[16];
+            input_app_id.u_id = new byte[Arm40Control.ID_SIZE];
             inputAppIdBytes.CopyTo(input_app_id.u_id, 0);
             native.arm_id_t input_tran_id = new native.arm_id_t();
             native.arm_id_out_t output_tran_id;
 
             if (inTransIdBytes != null && inTransIdBytes.Length > 0)
             {
-                input_tran_id.u_id = new byte[16];
+                input_tran_id.u_id = new byte[Arm40Control.ID_SIZE];
                 inTransIdBytes.CopyTo(input_tran_id.u_id, 0);
             }
             else
@@ -128,7 +128,7 @@ namespace IBM.arm40
                 input_tran_id = null;
             }
             output_tran_id = new native.arm_id_out_t();
-            output_tran_id.u_id = new byte[16];
+            output_tran_id.u_id = new byte[Arm40Control.ID_SIZE];
 
             native.arm_buffer4_t tran_subbuffer = native.Arm40SubbuffersConvertor.convertTransSubbuffer(objects);
 
@@ -193,13 +193,13 @@ namespace IBM.arm40
         {
             Int32 retCode = 0;
             native.arm_id_t input_app_id = new native.arm_id_t();
-            input_app_id.u_id = new byte[16];
+            input_app_id.u_id = new byte[Arm40Control.ID_SIZE];
             applicationID.CopyTo(input_app_id.u_id, 0);
             native.arm_id_t input_metric_id = new native.arm_id_t();
 
             if (inputMetricID != null && inputMetricID.Length > 0)
             {
-                input_metric_id.u_id = new byte[16];
+                input_metric_id.u_id = new byte[Arm40Control.ID_SIZE];
                 inputMetricID.CopyTo(input_metric_id.u_id, 0);
             }
             else
@@ -207,7 +207,7 @@ namespace IBM.arm40
                 input_metric_id = null;
             }
             native.arm_id_out_t output_metric_id = new native.arm_id_out_t();
-            output_metric_id.u_id = new byte[16];
+            output_metric_id.u_id = new byte[Arm40Control.ID_SIZE];
             try
             {
                 retCode = IBM.arm40.native.Arm40NativeMethods.arm_register_metric(
@@ -253,7 +253,7 @@ namespace IBM.arm40
         {
             Int32 retCode = 0;
             native.arm_id_t app_id = new native.arm_id_t();
-            app_id.u_id = new byte[16];
+            app_id.u_id = new byte[Arm40Control.ID_SIZE];
             appIdBytes.CopyTo(app_id.u_id, 0);
             native.arm_buffer4_t app_context = native.Arm40SubbuffersConvertor.convertAppContextSubbuffer(objects);
             try
@@ -291,7 +291,7 @@ namespace IBM.arm40
         {
             Int32 retCode = 0;
             native.arm_id_t tran_id_t = new native.arm_id_t();
-            tran_id_t.u_id = new byte[16];
+            tran_id_t.u_id = new byte[Arm40Control.ID_SIZE];
             tranIdBytes.CopyTo(tran_id_t.u_id, 0);
             native.arm_correlator_t inputParentCorrelator = null;
             native.arm_correlator_t outCurrentCorrelator;
@@ -458,7 +458,7 @@ namespace IBM.arm40
         {
             Int32 retCode = 0;
             native.arm_id_t tran_id_t = new native.arm_id_t();
-            tran_id_t.u_id = new byte[16];
+            tran_id_t.u_id = new byte[Arm40Control.ID_SIZE];
             tranIdBytes.CopyTo(tran_id_t.u_id, 0);
             native.arm_correlator_t parentCorrelator = null;
             native.arm_correlator_t currentCorrelatorValue;
@@ -521,7 +521,7 @@ namespace IBM.arm40
         {
             Int32 retCode = 0;
             native.arm_id_t tran_id_t = new native.arm_id_t();
-            tran_id_t.u_id = new byte[16];
+            tran_id_t.u_id = new byte[Arm40Control.ID_SIZE];
             tranIdBytes.CopyTo(tran_id_t.u_id, 0);
             native.arm_correlator_t parentCorrelator = null;
             if (inputParentCorrelator != null)

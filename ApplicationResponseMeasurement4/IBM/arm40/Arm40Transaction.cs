@@ -810,7 +810,7 @@ namespace IBM.arm40
 
 				{
 
-					flags = flags | 1;
+					flags = flags | Arm40Control.FLAG_TRACE_REQUEST;
 
 				}
 

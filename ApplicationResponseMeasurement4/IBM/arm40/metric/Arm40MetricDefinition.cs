@@ -124,7 +124,7 @@ namespace IBM.arm40.metric
 		internal System.String metricUnits;
 		internal short metricUsage;
 		internal Arm40ID metricArmID;
-		internal byte[] outputMetricID = new byte[16];
+		internal byte[] outputMetricID = new byte[Arm40Control.ID_SIZE];
 		private sbyte metricFormat;
 	}
 }

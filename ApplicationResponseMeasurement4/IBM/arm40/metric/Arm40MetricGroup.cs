@@ -70,10 +70,10 @@ namespace IBM.arm40.metric
             metricGroupDefinition = (Arm40MetricGroupDefinition) groupDefinition;
 
             System.Int32 tempError = 0;
-            armMetrics = new Arm40Metric[7];
-            armMetricsValid = new bool[7];
-            formatArray = new sbyte[7];
-            armMetricValues = new System.Object[7];
+            armMetrics = new Arm40Metric[ArmConstants.METRIC_MAX_COUNT];
+            armMetricsValid = new bool[ArmConstants.METRIC_MAX_COUNT];
+            formatArray = new sbyte[ArmConstants.METRIC_MAX_COUNT];
+            armMetricValues = new System.Object[ArmConstants.METRIC_MAX_COUNT];
 
             if (groupDefinition == null)
             {
@@ -125,7 +125,7 @@ namespace IBM.arm40.metric
                     else
                     {
                         armMetricValues[i] = null;
-                        formatArray[i] = (sbyte) - 1;
+                        formatArray[i] = Arm40Control.ARM_METRIC_FORMAT_INVALID;
                     }
 
 
@@ -144,26 +144,26 @@ namespace IBM.arm40.metric
                 for (int i = 0; i < armMetrics.Length; i++)
                 {
                     //a STRING32 that is not in the last slot
-                    if ((formatArray[i] == Arm40MetricTypeString32.FORMAT) && (i != 7 - 1))
+                    if ((formatArray[i] == Arm40MetricTypeString32.FORMAT) && (i != ArmConstants.METRIC_MAX_INDEX))
                     {
                         //swap with last
-                        Arm40Metric tempMetric = armMetrics[7 - 1];
-                        armMetrics[7 - 1] = armMetrics[i];
+                        Arm40Metric tempMetric = armMetrics[ArmConstants.METRIC_MAX_INDEX];
+                        armMetrics[ArmConstants.METRIC_MAX_INDEX] = armMetrics[i];
                         armMetrics[i] = tempMetric;
 
                         //bool
-                        bool tempBool = armMetricsValid[7 - 1];
-                        armMetricsValid[7 - 1] = armMetricsValid[i];
+                        bool tempBool = armMetricsValid[ArmConstants.METRIC_MAX_INDEX];
+                        armMetricsValid[ArmConstants.METRIC_MAX_INDEX] = armMetricsValid[i];
                         armMetricsValid[i] = tempBool;
 
                         //sbyte
-                        sbyte tempSbyte = formatArray[7 - 1];
-                        formatArray[7 - 1] = formatArray[i];
+                        sbyte tempSbyte = formatArray[ArmConstants.METRIC_MAX_INDEX];
+                        formatArray[ArmConstants.METRIC_MAX_INDEX] = formatArray[i];
                         formatArray[i] = tempSbyte;
 
                         //Object
-                        System.Object tempObject = armMetricValues[7 - 1];
-                        armMetricValues[7 - 1] = armMetricValues[i];
+                        System.Object tempObject = armMetricValues[ArmConstants.METRIC_MAX_INDEX];
+                        armMetricValues[ArmConstants.METRIC_MAX_INDEX] = armMetricValues[i];
                         armMetricValues[i] = tempObject;
                     }
                 }

@@ -61,10 +61,10 @@ namespace IBM.arm40.metric
             else
             {
                 //create the metric arrays
-                metricDefinitions = new Arm40MetricDefinition[7];
-                formatArray = new sbyte[7];
-                usageArray = new short[7];
-                metricIDArray = new byte[7][];
+                metricDefinitions = new Arm40MetricDefinition[ArmConstants.METRIC_MAX_COUNT];
+                formatArray = new sbyte[ArmConstants.METRIC_MAX_COUNT];
+                usageArray = new short[ArmConstants.METRIC_MAX_COUNT];
+                metricIDArray = new byte[ArmConstants.METRIC_MAX_COUNT][];
 
                 for (int i = metricDefinitions.Length - 1; i >= 0; i--)
                 {
@@ -73,7 +73,7 @@ namespace IBM.arm40.metric
                         //[STRING32] unsorted
                         if (definitions[i] is Arm40MetricString32Definition)
                         {
-                            metricDefinitions[6] = (Arm40MetricDefinition) definitions[i];
+                            metricDefinitions[ArmConstants.METRIC_MAX_INDEX] = (Arm40MetricDefinition) definitions[i];
                         }
                         else
                         {
@@ -109,8 +109,8 @@ namespace IBM.arm40.metric
                     }
                     else
                     {
-                        formatArray[i] = (sbyte) - 1;
-                        usageArray[i] = (sbyte) -1;
+                        formatArray[i] = Arm40Control.ARM_METRIC_FORMAT_INVALID;
+                        usageArray[i] = Arm40Control.ARM_METRIC_USAGE_INVALID;
                         metricIDArray[i] = null;
                     }
                 }

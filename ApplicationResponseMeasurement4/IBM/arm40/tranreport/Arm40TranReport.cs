@@ -146,7 +146,7 @@ namespace IBM.arm40.tranreport
 
 			{
 
-				flags = flags | 1;
+				flags = flags | Arm40Control.FLAG_TRACE_REQUEST;
 
 			}
 
@@ -220,7 +220,7 @@ namespace IBM.arm40.tranreport
 
 			{
 
-				flags = flags | 1;
+				flags = flags | Arm40Control.FLAG_TRACE_REQUEST;
 
 			}
 

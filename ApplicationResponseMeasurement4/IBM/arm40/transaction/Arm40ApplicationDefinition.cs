@@ -25,7 +25,7 @@ namespace IBM.arm40.transaction
 		
 		private void  InitBlock()
 		{
-			applicationID = new byte[16];
+			applicationID = new byte[Arm40Control.ID_SIZE];
 		}
 		public virtual System.String getName()
 		{

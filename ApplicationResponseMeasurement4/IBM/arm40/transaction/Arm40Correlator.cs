@@ -14,7 +14,7 @@ namespace IBM.arm40.transaction
 			
 			ResetErrorCode();
 			
-			return (byteArray[3] & 0x80) != 0;
+			return (byteArray[Arm40Control.ARM_TRACEFLAGS_OFFSET] & Arm40Control.ARM_AGENTTRACE_MASK) != 0;
 		}
 		
 		public virtual bool isApplicationTrace()
@@ -23,7 +23,7 @@ namespace IBM.arm40.transaction
 			
 			ResetErrorCode();
 			
-			return (byteArray[3] & 0x40) != 0;
+			return (byteArray[Arm40Control.ARM_TRACEFLAGS_OFFSET] & Arm40Control.ARM_APPTRACE_MASK) != 0;
 		}
 		public static Arm40Correlator InvalidCorrelator
 		{
@@ -126,12 +126,12 @@ namespace IBM.arm40.transaction
         }
 	public static short getTMTPFlags(sbyte[] inputCorrelator)
 	{
-        if (inputCorrelator == null || inputCorrelator.Length < 112)
+        if (inputCorrelator == null || inputCorrelator.Length < Arm40Control.ARM_CORRELATOR_LENGTH)
 		{
 			return - 1;
 		} // end of if(sbyte = null)
 		
-        return (short) ((inputCorrelator[108] << 8) | (inputCorrelator[109] & 255));
+        return (short) ((inputCorrelator[Arm40Control.ARM_TMTPFLAGS_OFFSET] << 8) | (inputCorrelator[Arm40Control.ARM_TMTPFLAGS_OFFSET + 1] & 255));
 	}
 	
 	public static int getCurrentPatternID(sbyte[] inputCorrelator)
@@ -142,10 +142,10 @@ namespace IBM.arm40.transaction
 		{
             try
             {
-                outputValue = ((inputCorrelator[104] & 255) << 24);
-                outputValue |= ((inputCorrelator[105] & 255) << 16);
-                outputValue |= ((inputCorrelator[106] & 255) << 8);
-                outputValue |= (inputCorrelator[107] & 255);
+                outputValue = ((inputCorrelator[Arm40Control.ARM_PATTERNID_OFFSET] & 255) << 24);
+                outputValue |= ((inputCorrelator[Arm40Control.ARM_PATTERNID_OFFSET + 1] & 255) << 16);
+                outputValue |= ((inputCorrelator[Arm40Control.ARM_PATTERNID_OFFSET + 2] & 255) << 8);
+                outputValue |= (inputCorrelator[Arm40Control.ARM_PATTERNID_OFFSET + 3] & 255);
             }
             catch (IndexOutOfRangeException)
             {
@@ -168,10 +168,10 @@ namespace IBM.arm40.transaction
 		{
             try
             {
-                outputValue = ((inputCorrelator[64] & 255) << 24);
-                outputValue |= ((inputCorrelator[65] & 255) << 16);
-                outputValue |= ((inputCorrelator[66] & 255) << 8);
-                outputValue |= (inputCorrelator[67] & 255);
+                outputValue = ((inputCorrelator[Arm40Control.ARM_TRANSID_OFFSET] & 255) << 24);
+                outputValue |= ((inputCorrelator[Arm40Control.ARM_TRANSID_OFFSET + 1] & 255) << 16);
+                outputValue |= ((inputCorrelator[Arm40Control.ARM_TRANSID_OFFSET + 2] & 255) << 8);
+                outputValue |= (inputCorrelator[Arm40Control.ARM_TRANSID_OFFSET + 3] & 255);
             }
             catch (IndexOutOfRangeException)
             {
@@ -192,10 +192,10 @@ namespace IBM.arm40.transaction
 		
 		if (inputCorrelator != null)
 		{
-			applicationFlags[0] = inputCorrelator[110];
-			applicationFlags[1] = inputCorrelator[111];
-			applicationFlags[2] = inputCorrelator[80];
-			applicationFlags[3] = inputCorrelator[81];
+			applicationFlags[0] = inputCorrelator[Arm40Control.ARM_JAVAAPPFLAGS_OFFSET];
+			applicationFlags[1] = inputCorrelator[Arm40Control.ARM_JAVAAPPFLAGS_OFFSET + 1];
+			applicationFlags[2] = inputCorrelator[Arm40Control.ARM_JAVAAPPTRACEFLAGS_OFFSET];
+			applicationFlags[3] = inputCorrelator[Arm40Control.ARM_JAVAAPPTRACEFLAGS_OFFSET + 1];
 		} // end of if (!= null)
 		else
 		{
@@ -207,14 +207,14 @@ namespace IBM.arm40.transaction
 	
 	public static sbyte[] getManagementServerID(sbyte[] inputCorrelator)
 	{
-		sbyte[] msID = new sbyte[16];
+		sbyte[] msID = new sbyte[Arm40Control.ID_SIZE];
 		
 		
 		if (inputCorrelator != null)
 		{
-			for (int index = 0; index < 16; index++)
+			for (int index = 0; index < Arm40Control.ID_SIZE; index++)
 			{
-				msID[index] = inputCorrelator[8 + index];
+				msID[index] = inputCorrelator[Arm40Control.ARM_MANAGEMENTSERVERID_OFFSET + index];
 			}
 		} // end of if (!= null)
 		else
@@ -233,10 +233,10 @@ namespace IBM.arm40.transaction
 		{
             try
             {
-                outputValue = ((inputCorrelator[96] & 255) << 24);
-                outputValue |= ((inputCorrelator[97] & 255) << 16);
-                outputValue |= ((inputCorrelator[98] & 255) << 8);
-                outputValue |= (inputCorrelator[99] & 255);
+                outputValue = ((inputCorrelator[Arm40Control.ARM_ORIGINPATTERNID_OFFSET] & 255) << 24);
+                outputValue |= ((inputCorrelator[Arm40Control.ARM_ORIGINPATTERNID_OFFSET + 1] & 255) << 16);
+                outputValue |= ((inputCorrelator[Arm40Control.ARM_ORIGINPATTERNID_OFFSET + 2] & 255) << 8);
+                outputValue |= (inputCorrelator[Arm40Control.ARM_ORIGINPATTERNID_OFFSET + 3] & 255);
             }
             catch (IndexOutOfRangeException)
             {
@@ -259,10 +259,10 @@ namespace IBM.arm40.transaction
 		{
             try
             {
-                outputValue = (inputCorrelator[44] << 24);
-                outputValue |= ((inputCorrelator[45] & 255) << 16);
-                outputValue |= ((inputCorrelator[46] & 255) << 8);
-                outputValue |= (inputCorrelator[47] & 255);
+                outputValue = (inputCorrelator[Arm40Control.ARM_ORIGINTRANSID_OFFSET] << 24);
+                outputValue |= ((inputCorrelator[Arm40Control.ARM_ORIGINTRANSID_OFFSET + 1] & 255) << 16);
+                outputValue |= ((inputCorrelator[Arm40Control.ARM_ORIGINTRANSID_OFFSET + 2] & 255) << 8);
+                outputValue |= (inputCorrelator[Arm40Control.ARM_ORIGINTRANSID_OFFSET + 3] & 255);
             }
             catch (IndexOutOfRangeException)
             {
@@ -309,7 +309,7 @@ namespace IBM.arm40.transaction
 		
 		if (inputCorrelator != null)
 		{
-			outputValue = inputCorrelator[4];
+			outputValue = inputCorrelator[Arm40Control.ARM_VERSION_OFFSET];
 		} // end of if(sbyte != null)
 		else
 		{
@@ -322,9 +322,9 @@ namespace IBM.arm40.transaction
 	{
 		{
 			Arm40Correlator.invalidCorrelator = null;
-			byte[] invalidArray = new byte[512];
-			invalidArray[2] = 127;
-			invalidArray[3] = 0;
+			byte[] invalidArray = new byte[ArmConstants.CORR_MAX_LENGTH];
+			invalidArray[Arm40Control.CORRELATOR_OFFSET_FORMAT] = (byte) Arm40Control.CORRELATOR_FORMAT_INVALID;
+			invalidArray[Arm40Control.CORRELATOR_OFFSET_FLAGS] = (byte) Arm40Control.CORRELATOR_FLAGS_INVALID;
 			invalidCorrelator = new Arm40Correlator(invalidArray, 0);
 		}
 	}

@@ -17,7 +17,7 @@ namespace IBM.arm40.transaction
 	{
 
 
-		private byte[] transactionID = new byte[16];
+		private byte[] transactionID = new byte[Arm40Control.ID_SIZE];
 
 		private Arm40IdentityPropertiesTransaction identityPropertiesTransaction;
 

@@ -108,7 +108,7 @@ namespace IBM.arm40.transaction
 
             sbyte[] result = new sbyte[NETWLM_ACCEPTQ_CLASSIFY_OUTPUT_SIZE];
 
-            Array.Copy((Array)buffer[2], 0, result, 0, 32);
+            Array.Copy((Array)buffer[2], 0, result, 0, NETWLM_ACCEPTQ_CLASSIFY_OUTPUT_SIZE);
 
             return result;
         }

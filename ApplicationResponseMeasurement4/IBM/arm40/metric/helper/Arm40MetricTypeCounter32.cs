@@ -4,7 +4,7 @@ namespace IBM.arm40.metric.helper
 	{
 		static Arm40MetricTypeCounter32()
 		{
-			FORMAT = 1;
+			FORMAT = Arm40Control.ARM_METRIC_FORMAT_COUNTER32;
 		}
 		public static readonly sbyte FORMAT;
 	}

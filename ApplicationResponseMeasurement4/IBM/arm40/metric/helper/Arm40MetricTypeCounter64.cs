@@ -4,7 +4,7 @@ namespace IBM.arm40.metric.helper
 	{
 		static Arm40MetricTypeCounter64()
 		{
-			FORMAT = 2;
+			FORMAT = Arm40Control.ARM_METRIC_FORMAT_COUNTER64;
 		}
 		public static readonly sbyte FORMAT;
 	}

@@ -4,7 +4,7 @@ namespace IBM.arm40.metric.helper
 	{
 		static Arm40MetricTypeCounterFloat32()
 		{
-			FORMAT = 3;
+			FORMAT = Arm40Control.ARM_METRIC_FORMAT_CNTRDIVR32;
 		}
 		public static readonly sbyte FORMAT;
 	}

@@ -4,7 +4,7 @@ namespace IBM.arm40.metric.helper
 	{
 		static Arm40MetricTypeGauge32()
 		{
-			FORMAT = 4;
+			FORMAT = Arm40Control.ARM_METRIC_FORMAT_GAUGE32;
 		}
 		public static readonly sbyte FORMAT;
 	}

@@ -4,7 +4,7 @@ namespace IBM.arm40.metric.helper
 	{
 		static Arm40MetricTypeGauge64()
 		{
-			FORMAT = 5;
+			FORMAT = Arm40Control.ARM_METRIC_FORMAT_GAUGE64;
 		}
 		public static readonly sbyte FORMAT;
 	}

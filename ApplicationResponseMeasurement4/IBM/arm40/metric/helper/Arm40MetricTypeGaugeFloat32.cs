@@ -4,7 +4,7 @@ namespace IBM.arm40.metric.helper
 	{
 		static Arm40MetricTypeGaugeFloat32()
 		{
-			FORMAT = 6;
+			FORMAT = Arm40Control.ARM_METRIC_FORMAT_GAUGEDIVR32;
 		}
 		public static readonly sbyte FORMAT;
 	}

@@ -4,7 +4,7 @@ namespace IBM.arm40.metric.helper
 	{
 		static Arm40MetricTypeNumericId32()
 		{
-			FORMAT = 7;
+			FORMAT = Arm40Control.ARM_METRIC_FORMAT_NUMERICID32;
 		}
 		public static readonly sbyte FORMAT;
 	}

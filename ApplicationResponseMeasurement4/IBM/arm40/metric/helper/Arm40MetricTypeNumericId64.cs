@@ -4,7 +4,7 @@ namespace IBM.arm40.metric.helper
 	{
 		static Arm40MetricTypeNumericId64()
 		{
-			FORMAT = 8;
+			FORMAT = Arm40Control.ARM_METRIC_FORMAT_NUMERICID64;
 		}
 		public static readonly sbyte FORMAT;
 	}
