@@ -378,9 +378,6 @@ namespace Arm4NetTest
 						
 						if (htProperties !=null)
 						{
-							int size = htProperties.Count;
-							propNames = new String[size];
-							propValues = new String[size];
 							propNames = getPropertyNames(htProperties);
 							propValues = getPropertyValues(htProperties, propNames);	
 						}
@@ -441,8 +438,7 @@ namespace Arm4NetTest
 						
 	 					if ( metricGroupDef == null )
 	 					{
-	 						String[] sE = {"tranName[",tranName,"] properties=[",propsTran.getIdentityValue(1),"]" };
-	 						System.Console.WriteLine(sE[0]+sE[1]+sE[2]+sE[3]+sE[4]);
+	 						System.Console.WriteLine("tranName[" + tranName + "] properties=[" + propsTran.getIdentityValue(1) + "]");
 	 						trandef = tranFactory.newArmTransactionDefinition(appDef,tranName,propsTran,armid);
 	 						
 	 					}
@@ -509,9 +505,6 @@ namespace Arm4NetTest
 	 					htProperties = getProperties(temp);
 	 					if (htProperties !=null)
 	 					{
-	 						int size = htProperties.Count;
-	 						names = new String[size];
-	 						values = new String[size];
 	 						names = getPropertyNames(htProperties);
 	 						values = getPropertyValues(htProperties, names);	
 	 					}
@@ -812,9 +805,6 @@ namespace Arm4NetTest
 						
 		 				if (htProperties !=null)
 	 					{
-	 						int size = htProperties.Count;
-	 						idenNames  = new String[size];
-	 						idenValues = new String[size];
 	 						idenNames  = getPropertyNames(htProperties);
 		 					idenValues = getPropertyValues(htProperties, idenNames);	
 	 					}
@@ -927,8 +917,7 @@ namespace Arm4NetTest
 	 					{
 	 						try
 	 						{
-								int iSleepTime = (int)lDuration;
-	 							Thread.Sleep(iSleepTime);
+	 							Thread.Sleep((int)lDuration);
 	 						}
 	 						catch (System.Exception e)
 	 						{

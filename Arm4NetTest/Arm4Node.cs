@@ -78,14 +78,11 @@ namespace Arm4NetTest {
       result.Append("\nuser=" + user);
       result.Append("\nURI=" + URI);
       result.Append("\nduration=");
-      String number = "" + duration;
-      result.Append(number);
+      result.Append(duration);
       result.Append("\ntreeCount=");
-      number = "" + treeCount;
-      result.Append(number);
+      result.Append(treeCount);
       result.Append("\nstatus=");
-      number = "" + status;
-      result.Append(number);
+      result.Append(status);
       result.Append("\nhasMetrics=");
       result.Append(hasMetrics);
       if (hasMetrics) {

@@ -597,7 +597,7 @@ namespace IBM.arm40
 
         public string nativeToString(int charset, byte[] message)
         {
-            if (charset == 106)
+            if (charset == Arm40Control.ENCODING_ARM_CHARSET_UTF8)
                 return System.Text.Encoding.UTF8.GetString(message);
             else
                 return Encoding.Unicode.GetString(message);
@@ -605,7 +605,7 @@ namespace IBM.arm40
 
         public byte[] stringToNative(int charset, String value)
         {
-            if (charset == 106)
+            if (charset == Arm40Control.ENCODING_ARM_CHARSET_UTF8)
                 return Encoding.UTF8.GetBytes(value);
             else
                 return Encoding.Unicode.GetBytes(value);

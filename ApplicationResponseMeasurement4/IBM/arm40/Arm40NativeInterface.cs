@@ -48,7 +48,7 @@ public interface Arm40NativeInterface
 	
 	String nativeToString(int charset, byte[] message);
 	
-	byte[] stringToNative(int charset, String string_Renamed);
+	byte[] stringToNative(int charset, String value);
 	
 	bool isLittleEndian();
 }
