@@ -93,7 +93,17 @@ namespace Arm40.Tests
             Assert.Null(group.getMetric(-1));
             Assert.Equal(Arm40ErrorCodes.ARM40_Arm40MetricGroup_metric_index_out_of_bound, group.GetErrorCode());
             Assert.Equal(Arm40ErrorCodes.ARM40_Arm40MetricGroup_metric_index_out_of_bound, group.setMetricValid(7, true));
+            Assert.Equal(Arm40ErrorCodes.ARM40_Arm40MetricGroup_metric_index_out_of_bound, group.GetErrorCode());
             Assert.Equal(Arm40ErrorCodes.ARM40_Arm40MetricGroup_MetricGroupDefinition_is_null, metricFactory.newArmMetricGroup(null, null).GetErrorCode());
+
+            // the definition in the last slot trades places with the STRING32, and a broken STRING32 breaks the group
+            IArmMetricDefinition[] seven = { labelDef, requestsDef, loadDef, null, null, null, metricFactory.newArmMetricGauge32Definition(appDef, "depth", null, 0, null) };
+            IArmMetricGroupDefinition full = metricFactory.newArmMetricGroupDefinition(seven);
+            Assert.Same(seven[6], full.getMetricDefinition(0));
+            Assert.Same(labelDef, full.getMetricDefinition(6));
+            IArmMetricDefinition brokenLabel = metricFactory.newArmMetricString32Definition(null, "orphan", null, 0, null);
+            Assert.Equal(Arm40ErrorCodes.ARM40_Arm40MetricGroupDefinition_definition_array_is_null,
+                metricFactory.newArmMetricGroupDefinition(new IArmMetricDefinition[] { brokenLabel, requestsDef }).GetErrorCode());
         }
 
         [Fact]

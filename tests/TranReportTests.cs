@@ -55,6 +55,20 @@ namespace Arm40.Tests
         }
 
         [Fact]
+        public void AgentErrorsReachTheReporter()
+        {
+            IArmApplicationDefinition appDef = factory.newArmApplicationDefinition("Closed", null, null);
+            IArmApplication app = factory.newArmApplication(appDef, "g", "i", null);
+            IArmTranReport report = reportFactory.newArmTranReport(app, factory.newArmTransactionDefinition(appDef, "Late", null, null));
+            app.end();
+
+            Assert.Null(report.generateCorrelator());
+            Assert.Equal(-3, report.GetErrorCode());
+            Assert.Equal(-3, report.report(ArmConstants.STATUS_GOOD, 10L));
+            Assert.Equal(-3, report.GetErrorCode());
+        }
+
+        [Fact]
         public void RemoteApplicationCarriesItsSystemAddress()
         {
             IArmApplicationDefinition appDef = factory.newArmApplicationDefinition("Mainframe", null, null);

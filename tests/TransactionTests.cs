@@ -150,15 +150,18 @@ namespace Arm40.Tests
         {
             IArmApplication app;
             IArmTransaction t = Transaction("Rules", null, out app);
+            IArmTransaction parent = factory.newArmTransaction(app, t.getDefinition());
+            parent.start();
             string[] lines = Agent.Lines(() =>
             {
                 Assert.Equal(Arm40ErrorCodes.ARM40_Arm40Transaction_transaction_is_inactive, t.stop(ArmConstants.STATUS_GOOD));
                 Assert.Equal(Arm40ErrorCodes.ARM40_Arm40Transaction_transaction_is_inactive, t.update());
                 Assert.Equal(Arm40ErrorCodes.ARM40_Arm40Transaction_tran_context_subbuffer_will_not_be_created, t.setContextValue(0, "x"));
-                Assert.Equal(0, t.start());
+                Assert.Equal(0, t.start(parent.getCorrelator()));
                 Assert.Equal(Arm40ErrorCodes.ARM40_Arm40Transaction_transaction_is_active, t.start());
             });
             Assert.Single(lines);
+            Assert.Equal(parent.getCorrelator(), t.getParentCorrelator());
 
             IArmTransaction orphan = factory.newArmTransaction(null, t.getDefinition());
             Assert.Equal(Arm40ErrorCodes.ARM40_Arm40Transaction_Application_is_null, orphan.GetErrorCode());
@@ -181,6 +184,32 @@ namespace Arm40.Tests
             Assert.Equal(-2, factory.newArmTransactionDefinition(gone, "Late", null, null).GetErrorCode());
             gone.destroy();
             Assert.Equal(-2, gone.GetErrorCode());
+        }
+
+        [Fact]
+        public void CallsWithoutTheAgentReportItsLoadingFailure()
+        {
+            IArmApplication app;
+            IArmTransaction stopped = Transaction("Unloaded", null, out app);
+            IArmTransaction discarded = factory.newArmTransaction(app, stopped.getDefinition());
+            stopped.start();
+            discarded.start();
+            int failed = Arm40ErrorCodes.ARM40_MISC_Native_library_loading_failed;
+            // the fallback that the library loads in place of an agent it cannot load
+            Arm40NativeInterface agent = Arm40Common.nativeMethod;
+            Arm40Common.nativeMethod = new Arm40NonNativeImplementation();
+            try
+            {
+                Assert.Equal(failed, stopped.setArrivalTime());
+                Assert.Equal(failed, stopped.stop(ArmConstants.STATUS_GOOD));
+                discarded.reset();
+                Assert.Equal(failed, discarded.GetErrorCode());
+                Assert.Equal(failed, Arm40Common.nativeMethod.armGetErrorMessage(0, 0, new sbyte[Arm40Control.ERROR_MESSAGE_MAX_CHAR]));
+            }
+            finally
+            {
+                Arm40Common.nativeMethod = agent;
+            }
         }
 
         [Fact]
@@ -209,6 +238,8 @@ namespace Arm40.Tests
             Assert.Equal(Arm40ErrorCodes.ARM40_Arm40IdentityProperties_identity_value_index_out_of_bound, props.GetErrorCode());
             Assert.Null(props.getContextName(1));
             Assert.Equal(Arm40ErrorCodes.ARM40_Arm40IdentityProperties_context_name_index_out_of_bound, props.GetErrorCode());
+            IArmIdentityProperties longValue = factory.newArmIdentityProperties(new[] { "long" }, new[] { new string('v', 256) }, null);
+            Assert.Equal(ArmConstants.PROPERTY_VALUE_MAX_LENGTH, longValue.getIdentityValue(0).Length);
 
             IArmIdentityProperties empty = factory.newArmIdentityProperties(null, null, null);
             Assert.Null(empty.getContextName(0));

@@ -105,7 +105,7 @@ namespace IBM.arm40
 
         public virtual int armGetErrorMessage(int charset, int errorCode, sbyte[] message)
         {
-            return errorCode;
+            return this.errorCode;
         }
 
         public virtual int armGetArrivalTime(long[] arrivalTime)

@@ -582,6 +582,8 @@ namespace IBM.arm40
 
 
 
+			SetErrorCodeInternal(functionName, functionRC);
+
 			return functionRC;
 
 		}
@@ -608,11 +610,14 @@ namespace IBM.arm40
 
 			long[] smArrTime = new long[1];
 
-			IBM.arm40.Arm40Common.nativeMethod.armGetArrivalTime(smArrTime);
+			int functionRC = IBM.arm40.Arm40Common.nativeMethod.armGetArrivalTime(smArrTime);
 
-			this.arrivalTime = smArrTime[0];
+			if (functionRC == 0)
+				this.arrivalTime = smArrTime[0];
 
 
+
+			SetErrorCodeInternal(functionName, functionRC);
 
 			return GetErrorCode();
 
@@ -861,11 +866,17 @@ namespace IBM.arm40
 
 
 
-			parentCorrelatorByteArrayOffset = 0;
+			if (functionRC == 0)
 
-			parentCorrelator = null;
+			{
 
-			parentCorrelatorByteArray = null;
+				parentCorrelatorByteArrayOffset = 0;
+
+				parentCorrelator = null;
+
+				parentCorrelatorByteArray = null;
+
+			}
 
 
 
@@ -899,11 +910,17 @@ namespace IBM.arm40
 
 
 
-			parentCorrelatorByteArrayOffset = 0;
+			if (functionRC == 0)
 
-			parentCorrelator = null;
+			{
 
-			parentCorrelatorByteArray = parentCorr;
+				parentCorrelatorByteArrayOffset = 0;
+
+				parentCorrelator = null;
+
+				parentCorrelatorByteArray = parentCorr;
+
+			}
 
 
 
@@ -937,11 +954,17 @@ namespace IBM.arm40
 
 
 
-			parentCorrelatorByteArrayOffset = offset;
+			if (functionRC == 0)
 
-			parentCorrelator = null;
+			{
 
-			parentCorrelatorByteArray = parentCorr;
+				parentCorrelatorByteArrayOffset = offset;
+
+				parentCorrelator = null;
+
+				parentCorrelatorByteArray = parentCorr;
+
+			}
 
 
 
@@ -975,11 +998,17 @@ namespace IBM.arm40
 
 
 
-			parentCorrelatorByteArrayOffset = 0;
+			if (functionRC == 0)
 
-			parentCorrelator = (Arm40Correlator) parentCorr;
+			{
 
-			parentCorrelatorByteArray = null;
+				parentCorrelatorByteArrayOffset = 0;
+
+				parentCorrelator = (Arm40Correlator) parentCorr;
+
+				parentCorrelatorByteArray = null;
+
+			}
 
 
 
@@ -1003,7 +1032,7 @@ namespace IBM.arm40
 
 
 
-			IBM.arm40.Arm40Common.nativeMethod.armStopTransaction(startHandle, status, 0, stopSubbuffers);
+			functionRC = IBM.arm40.Arm40Common.nativeMethod.armStopTransaction(startHandle, status, 0, stopSubbuffers);
 
 
 

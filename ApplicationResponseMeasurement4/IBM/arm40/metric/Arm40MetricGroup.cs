@@ -283,6 +283,7 @@ namespace IBM.arm40.metric
                 armMetricsValid[index] = value;
             }
 
+            SetErrorCodeInternal(funcname, tempError);
             return tempError;
         }
     }

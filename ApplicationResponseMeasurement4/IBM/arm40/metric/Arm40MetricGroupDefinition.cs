@@ -73,6 +73,7 @@ namespace IBM.arm40.metric
                         //[STRING32] unsorted
                         if (definitions[i] is Arm40MetricString32Definition)
                         {
+                            metricDefinitions[i] = metricDefinitions[ArmConstants.METRIC_MAX_INDEX];
                             metricDefinitions[ArmConstants.METRIC_MAX_INDEX] = (Arm40MetricDefinition) definitions[i];
                         }
                         else
@@ -88,7 +89,7 @@ namespace IBM.arm40.metric
 
 
                     //check severe error
-                    if ((metricDefinitions[i] != null) && (metricDefinitions[i].IsSevereError()))
+                    if ((i < definitions.Length) && (definitions[i] != null) && (((Arm40MetricDefinition) definitions[i]).IsSevereError()))
                     {
                         //error
                         tempError = Arm40ErrorCodes.ARM40_Arm40MetricGroupDefinition_definition_array_is_null;

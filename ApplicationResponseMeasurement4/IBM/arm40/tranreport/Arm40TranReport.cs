@@ -154,9 +154,11 @@ namespace IBM.arm40.tranreport
 
 
 
-			// Creating new local copy of Arm40Correlator
+			SetErrorCodeInternal(functionName, functionRC);
 
-			currentCorrelator = new Arm40Correlator(newCorr, 0);
+			// Creating new local copy of Arm40Correlator, none when the agent made none
+
+			currentCorrelator = (functionRC == 0) ? new Arm40Correlator(newCorr, 0) : null;
 
 
 
@@ -253,6 +255,8 @@ namespace IBM.arm40.tranreport
 
 
 			transactionReported();
+
+			SetErrorCodeInternal(functionName, functionRC);
 
 			return functionRC;
 

@@ -191,9 +191,9 @@ namespace IBM.arm40.transaction
 			else
 			{
 				// check the data length issue.
-				if (propIdentityValues[index].Length > 256)
+				if (propIdentityValues[index].Length > ArmConstants.PROPERTY_VALUE_MAX_LENGTH)
 				{
-					value = propIdentityValues[index].Substring(0, 250);
+					value = propIdentityValues[index].Substring(0, ArmConstants.PROPERTY_VALUE_MAX_LENGTH);
 					
 					tmpErrorCode = Arm40ErrorCodes.ARM40_Arm40IdentityProperties_identity_value_index_out_of_bound;
 				} // end of if
