@@ -1109,8 +1109,8 @@ namespace Arm4NetTest
 	 			bytes = new byte[hexString.Length / 2];
 	 			for (int bytesarrayindex = 0, stringIndex = 0; stringIndex < hexString.Length; bytesarrayindex++, stringIndex += 2)
 	 			{
-					int first = (hex.IndexOf(hexString[stringIndex])) << 4;
-					int second = hex.IndexOf(hexString[stringIndex + 1]);
+					int first = (hex.IndexOf(Char.ToUpper(hexString[stringIndex]))) << 4;
+					int second = hex.IndexOf(Char.ToUpper(hexString[stringIndex + 1]));
 	 				int hexvalue = second | first;
 	 				bytes[bytesarrayindex] = (byte)hexvalue;
 	 			}
@@ -1163,6 +1163,8 @@ namespace Arm4NetTest
 
 	public static long getAccurateCurrentTime()
 	{
+		if (!useAccurateTime)
+			return Environment.TickCount64 * TimeSpan.TicksPerMillisecond;
 		return DateTime.Now.Ticks;
 	}
 

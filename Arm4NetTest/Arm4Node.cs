@@ -200,16 +200,17 @@ namespace Arm4NetTest {
             transaction = metricFactory.newArmTransactionWithMetrics(
                 application, (IArmTransactionWithMetricsDefinition)
                 transactionDef, metricGroup);
-            if (URI != null && URI != "") System.Console.WriteLine("Setting URI="
-                  + URI);
-                transaction.setContextURIValue(URI);
+            if (URI != null && URI != "") {
+              System.Console.WriteLine("Setting URI=" + URI);
+              transaction.setContextURIValue(URI);
+            }
           }
         }
         else {
           if (!hasMetrics) {
             tranReport = reportFactory.newArmTranReport(application,
                 transactionDef);
-            if (URI != null) tranReport.setContextURIValue(URI);
+            if (URI != null && URI != "") tranReport.setContextURIValue(URI);
           }
           else {
             tranReport = metricFactory.newArmTranReportWithMetrics(

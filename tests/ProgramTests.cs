@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Arm40.Tests
@@ -67,18 +68,21 @@ namespace Arm40.Tests
         {
             string topology = Path.GetTempFileName(), log = Path.GetTempFileName();
             File.WriteAllText(topology, "<TOPOLOGY><ARMAPPLICATIONDEFINITION NAME=\"NoId\"><METRICGROUP NAME=\"G\">"
-                + "<METRIC NAME=\"First\" TYPE=\"COUNTER32\" VALUE=\"1\" ARMID=\"11111111111111111111111111111111\"/><METRIC NAME=\"Second\" TYPE=\"COUNTER32\" VALUE=\"2\"/>"
+                + "<METRIC NAME=\"First\" TYPE=\"COUNTER32\" VALUE=\"1\" ARMID=\"abcdef0123456789abcdef0123456789\"/><METRIC NAME=\"Second\" TYPE=\"COUNTER32\" VALUE=\"2\"/>"
                 + "</METRICGROUP><ARMAPPLICATIONINSTANCE NAME=\"i\" GROUP=\"g\"><!-- note -->"
-                + "<TRANSACTION NAME=\"T\" METRICGROUP=\"G\" COUNT=\"1\" TREECOUNT=\"0\" DURATION=\"1\"/></ARMAPPLICATIONINSTANCE></ARMAPPLICATIONDEFINITION></TOPOLOGY>");
-            Run(log, "-f", topology);
+                + "<TRANSACTION NAME=\"T\" METRICGROUP=\"G\" URI=\"\" COUNT=\"1\" TREECOUNT=\"0\" DURATION=\"1\"/></ARMAPPLICATIONINSTANCE></ARMAPPLICATIONDEFINITION></TOPOLOGY>");
+            string output = Run(log, "-f", topology, "-nat");
             string[] lines = File.ReadAllLines(log);
             File.Delete(log);
             File.Delete(topology);
 
             Assert.Single(lines, l => l.StartsWith("arm_register_application rc=0 name=\"NoId\""));
             string second = Assert.Single(lines, l => l.StartsWith("arm_register_metric rc=0") && l.Contains("name=\"Second\""));
-            Assert.NotEqual("11111111111111111111111111111111", TransactionTests.Field(second, "id"));
-            Assert.Contains("metrics={0:First=1,1:Second=2}", Assert.Single(lines, l => l.StartsWith("arm_start_transaction rc=0") && l.Contains("tran=\"T\"")));
+            Assert.NotEqual("ABCDEF0123456789ABCDEF0123456789", TransactionTests.Field(second, "id"));
+            Assert.Contains("id=ABCDEF0123456789ABCDEF0123456789", Assert.Single(lines, l => l.StartsWith("arm_register_metric rc=0") && l.Contains("name=\"First\"")));
+            Assert.Contains("uri=null metrics={0:First=1,1:Second=2}", Assert.Single(lines, l => l.StartsWith("arm_start_transaction rc=0") && l.Contains("tran=\"T\"")));
+            // -nat times in whole milliseconds, 10000 ticks each
+            Assert.Equal(0, long.Parse(Regex.Match(output, @"Executed 1 Edge transactions for \[(\d+)\]").Groups[1].Value) % 10000);
         }
 
         [Fact]
